@@ -126,7 +126,7 @@ public class BatchAddMuridHelper : MonoBehaviour
            .Then(res =>
            {
                Debug.Log("asd");
-               NotificationSystem2.instance.ShowPopUpDialog("Sukses Batch Add Murid", "Beberapa murid telah ditambahkan ke kelas!");
+               NotificationSystem.instance.ShowPopUpDialog("Sukses Batch Add Murid", "Beberapa murid telah ditambahkan ke kelas!");
                LoadingApi.instace.DisableLoading();
                gameObject.GetComponent<KelasManager>().GetManageMurid();
            })

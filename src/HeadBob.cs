@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SC_HeadBobber : MonoBehaviour
+public class HeadBob : MonoBehaviour
 {
     public PlayerCharacterController controller;
     public float walkingBobbingSpeed = 14f;

@@ -1,0 +1,6 @@
+// SKELETON
+using UnityEngine;
+public class AgoraVoiceManager : MonoBehaviour
+{
+    public void InitAgora(string channel, string token) { }
+}

@@ -1,0 +1,6 @@
+// SKELETON
+using UnityEngine;
+public class ButtonEmoteHelper : MonoBehaviour
+{
+    public PlayerStat playerStat;
+}

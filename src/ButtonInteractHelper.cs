@@ -1,0 +1,6 @@
+// SKELETON
+using UnityEngine;
+public class ButtonInteractHelper : MonoBehaviour
+{
+    public PlayerRaycast Player;
+}

@@ -1,0 +1,5 @@
+public enum CameraMode
+{
+    FPS,
+    TPS
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>The lift a door belongs to.</summary>
+public class LiftManager : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+// SKELETON
+using UnityEngine;
+public class MobileButtonHelper : MonoBehaviour
+{
+    public PlayerInput playerInput;
+    public PlayerOfflineInput playerOfflineInput;
+}

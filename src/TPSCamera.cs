@@ -1,0 +1,6 @@
+// SKELETON
+using UnityEngine;
+public class TPSCamera : MonoBehaviour
+{
+    public void SetTarget(GameObject target) { }
+}
