@@ -50,8 +50,8 @@ public class Commands
                 case "set": Set(rest); break;
                 case "key": Input.PressKey(Enum.Parse<KeyCode>(rest, true)); break;
                 case "axis":
-                    var a = rest.Split(' ');
-                    Input.SetAxis(a[0], float.Parse(a[1], CultureInfo.InvariantCulture));
+                    int k = rest.LastIndexOf(' '); // axis names may hold a space ("Mouse X")
+                    Input.SetAxis(rest.Substring(0, k), float.Parse(rest.Substring(k + 1), CultureInfo.InvariantCulture));
                     break;
                 case "look": Physics.LookTarget = rest == "none" ? null : rest; break;
                 case "enter": Trigger(rest, "OnTriggerEnter"); break;

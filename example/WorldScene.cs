@@ -101,7 +101,7 @@ public static partial class Scenes
         B.Fill(w.Game, w.MainUI);
 
         // Network objects of the scene: alive once connected.
-        var chat = B.Obj("Chat", w.MainUI, false);
+        var chat = B.Obj("Chat", w.Canvas, false);
         chat.AddComponent<NetworkObject>();
         var chatSystem = chat.AddComponent<ChatSystem>();
         B.Fill(chatSystem);
@@ -109,7 +109,7 @@ public static partial class Scenes
         B.Set(message.AddComponent<ConversationManager>(), "_msg", message.AddComponent<TextMeshProUGUI>());
         B.Set(chatSystem, "_chatPrefab", message);
 
-        var counter = B.Obj("PlayerCounter", w.MainUI, false);
+        var counter = B.Obj("PlayerCounter", w.Canvas, false);
         counter.AddComponent<NetworkObject>();
         B.Fill(counter.AddComponent<PlayerCounter>());
         B.Fill(B.Add<PingDisplays>("Ping", w.MainUI));

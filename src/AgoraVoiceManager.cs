@@ -1,6 +1,23 @@
-// SKELETON
+using Agora.Rtc;
 using UnityEngine;
+
+/// <summary>
+/// The classroom's voice chat: joins the room's voice channel with the token the server gave,
+/// and leaves it when the scene closes.
+/// </summary>
 public class AgoraVoiceManager : MonoBehaviour
 {
-    public void InitAgora(string channel, string token) { }
+    public RtcEngine rtcEngine;
+
+    public void InitAgora(string channel, string token)
+    {
+        rtcEngine = RtcEngine.CreateAgoraRtcEngine();
+        rtcEngine.EnableAudio();
+        rtcEngine.JoinChannel(token, channel);
+    }
+
+    void OnDestroy()
+    {
+        rtcEngine?.Dispose();
+    }
 }

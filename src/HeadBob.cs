@@ -13,7 +13,7 @@ public class HeadBob : MonoBehaviour
     void Start()
     {
         controller = GetComponent<PlayerCharacterController>();
-        defaultPosY = transform.localPosition.y;
+        defaultPosY = Camera.transform.localPosition.y;
     }
 
     // Update is called once per frame
@@ -22,13 +22,13 @@ public class HeadBob : MonoBehaviour
         if (controller.ismoving)
         {
             timer += Time.deltaTime * walkingBobbingSpeed;
-            transform.localPosition = new Vector3(transform.localPosition.x, defaultPosY + Mathf.Sin(timer) * bobbingAmount, transform.localPosition.z);
+            Camera.transform.localPosition = new Vector3(Camera.transform.localPosition.x, defaultPosY + Mathf.Sin(timer) * bobbingAmount, Camera.transform.localPosition.z);
 
         }
         else
         {
             timer = 0;
-            transform.localPosition = new Vector3(transform.localPosition.x, Mathf.Lerp(transform.localPosition.y, defaultPosY, Time.deltaTime * walkingBobbingSpeed), transform.localPosition.z);
+            Camera.transform.localPosition = new Vector3(Camera.transform.localPosition.x, Mathf.Lerp(Camera.transform.localPosition.y, defaultPosY, Time.deltaTime * walkingBobbingSpeed), Camera.transform.localPosition.z);
 
         }
     }

@@ -228,6 +228,7 @@ public class InformasiManager : MonoBehaviour
         {
             informasiList = res;
             ShowData(res);
+            StartCoroutine(GetInforBerkala());
         }).Catch(err =>
         {
             Debug.Log("Error Getting informasi" + err.Message);

@@ -126,7 +126,33 @@ public class KelasManager : MonoBehaviour
 
     public void CreateNewKelas()
     {
-
+        LoadingApi.instace.showLoading();
+        RequestHelper currentRequest;
+        currentRequest = new RequestHelper
+        {
+            Uri = AuthManager.instance.domainSetting.ApiBase + "createkelas.php",
+            SimpleForm = new Dictionary<string, string> { { "nama_kelas", inputcreateNewkelasName.text },
+                                                            { "id_user", PlayerPrefs.GetString("id") } }
+        };
+        RestClient.Post<ServerResponds>(currentRequest)
+        .Then(res =>
+        {
+            LoadingApi.instace.DisableLoading();
+            if (res.result.Equals("failed"))
+            {
+                NotificationSystem.instance.ShowPopUpDialog("Gagal Membuat Kelas", res.message);
+                return;
+            }
+            NotificationSystem.instance.ShowPopUpDialog("Sukses Membuat Kelas", "Kelas telah dibuat!");
+            inputcreateNewkelasName.text = "";
+            createkelaspanel.gameObject.SetActive(false);
+            GetAllKelas();
+        })
+        .Catch(err =>
+        {
+            Debug.LogError("eror create keas:" + err);
+            LoadingApi.instace.DisableLoading();
+        });
     }
 
     [Header("DetailKelas")]
@@ -925,7 +951,32 @@ public class KelasManager : MonoBehaviour
 
     public void RemoveMurid()
     {
-
+        LoadingApi.instace.showLoading();
+        RequestHelper currentRequest;
+        currentRequest = new RequestHelper
+        {
+            Uri = AuthManager.instance.domainSetting.ApiBase + "removemuridkelas.php",
+            SimpleForm = new Dictionary<string, string> { { "id_kelas", idkelasTemp[selectedID].ToString() },
+                                                            { "id_user", PlayerPrefs.GetString("id") },
+                                                            { "id_murid", lastSelectedRemovedUserID } }
+        };
+        RestClient.Post<ServerResponds>(currentRequest)
+        .Then(res =>
+        {
+            LoadingApi.instace.DisableLoading();
+            if (res.result.Equals("failed"))
+            {
+                NotificationSystem.instance.ShowPopUpDialog("Gagal Hapus Murid", res.message);
+                return;
+            }
+            NotificationSystem.instance.ShowPopUpDialog("Sukses Hapus Murid", "Murid telah dihapus dari kelas!");
+            GetManageMurid();
+        })
+        .Catch(err =>
+        {
+            Debug.LogError("eror remove murid:" + err);
+            LoadingApi.instace.DisableLoading();
+        });
     }
 
     public void TPBack()
@@ -1346,7 +1397,33 @@ public class KelasManager : MonoBehaviour
 
     public void AddMuridKelas()
     {
-
+        LoadingApi.instace.showLoading();
+        RequestHelper currentRequest;
+        currentRequest = new RequestHelper
+        {
+            Uri = AuthManager.instance.domainSetting.ApiBase + "addmuridkelas.php",
+            SimpleForm = new Dictionary<string, string> { { "id_kelas", idkelasTemp[selectedID].ToString() },
+                                                            { "id_user", PlayerPrefs.GetString("id") },
+                                                            { "username", tinputUSername.text } }
+        };
+        RestClient.Post<ServerResponds>(currentRequest)
+        .Then(res =>
+        {
+            LoadingApi.instace.DisableLoading();
+            if (res.result.Equals("failed"))
+            {
+                NotificationSystem.instance.ShowPopUpDialog("Gagal Menambahkan Murid", res.message);
+                return;
+            }
+            NotificationSystem.instance.ShowPopUpDialog("Sukses Menambahkan Murid", "Murid telah ditambahkan ke kelas!");
+            tinputUSername.text = "";
+            GetManageMurid();
+        })
+        .Catch(err =>
+        {
+            Debug.LogError("eror add murid:" + err);
+            LoadingApi.instace.DisableLoading();
+        });
     }
 
     public void AttempQuis(string id_quis)

@@ -106,7 +106,6 @@ public class MiniGame1Controller : MonoBehaviour
         AcakPosisi();
         for (int i = 0; i < 50; i++)
         {
-            AcakPosisi();
             coinTransformChild.GetChild(i).gameObject.SetActive(true);
             if (i < 10)
             {

@@ -6,6 +6,12 @@ public class PlayerLoadPossitionHelper : MonoBehaviour
 {
     private void Start()
     {
+        // After PlayerStat's move to the spawn point (0.7 s after spawning), which would undo it.
+        Invoke(nameof(LoadPossition), 1f);
+    }
+
+    private void LoadPossition()
+    {
         if(InstanceFinder.IsClient)
         {
             string json = PlayerPrefs.GetString(SceneManager.GetActiveScene().name, "");

@@ -352,6 +352,7 @@ public class WhiteboardManager : NetworkBehaviour
         if (IsClient)
         {
             Crosstales.FB.FileBrowser.Instance.OnOpenFilesComplete += onOpenFilesComplete;
+            StartInit();
         }
     }
     

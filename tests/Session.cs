@@ -14,7 +14,7 @@ public sealed class Session : IDisposable
     public readonly string Prefs;
     readonly StringWriter output = new StringWriter();
     readonly Commands commands;
-    readonly bool ownPrefs;
+    readonly bool ownPrefs, ownServer;
 
     /// <param name="prefs">a PlayerPrefs file to start from (a restart), or null for a fresh one</param>
     public Session(string prefs = null, string platform = null, ServerStandIn.WebServer server = null)
@@ -26,6 +26,7 @@ public sealed class Session : IDisposable
         Environment.SetEnvironmentVariable("GAME_PREFS", Prefs);
         Environment.SetEnvironmentVariable("GAME_PLATFORM", platform);
         Environment.SetEnvironmentVariable("GAME_SERVER", null);
+        ownServer = server == null;
         if (server != null) { Server = server; Environment.SetEnvironmentVariable("GAME_WEB", server.BaseUrl); }
         else Server = Program.StartServer();
         commands = new Commands(output);
@@ -54,15 +55,15 @@ set LoginRegisUI.tPasswordLogin {password}
 click LoginRegisUI.Login
 wait 0.5");
 
-    /// <summary>From the menu into the world ("Globalmain") through the loader, connected.</summary>
+    /// <summary>From the menu into the world ("Globalmain") through the loader, connected (after its first server fails).</summary>
     public string EnterWorld() => Run(@"click MainMenuManager.LoadLoaderScene
 wait 3.5
-wait 2.5");
+wait 4.5");
 
     public void Dispose()
     {
         Engine.Reset();
-        Server?.Stop();
+        if (ownServer) Server?.Stop();
         if (ownPrefs && File.Exists(Prefs)) File.Delete(Prefs);
     }
 }

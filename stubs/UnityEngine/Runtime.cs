@@ -1,7 +1,7 @@
 // Stand-in for Unity's runtime services: Debug (prints to standard output), Application (platform
 // from the GAME_PLATFORM setting, OpenURL prints the URL, Quit ends the run), Screen, Cursor, Input
 // (keys and axes given by the start's typed commands), Physics (a raycast hits what the run says
-// the camera looks at), PlayerPrefs (kept in a JSON file named by GAME_PREFS), Resources, GUI.
+// the camera looks at), Screen (a size change reaches the UI's OnRectTransformDimensionsChange), PlayerPrefs (kept in a JSON file named by GAME_PREFS), Resources, GUI.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,8 +47,11 @@ namespace UnityEngine
         public static FullScreenMode fullScreenMode { get; private set; } = FullScreenMode.FullScreenWindow;
         public static void SetResolution(int w, int h, FullScreenMode mode)
         {
+            bool resized = w != width || h != height;
             width = w; height = h; fullScreenMode = mode;
             Debug.Log($"Resolution {w}x{h} {mode}");
+            if (resized)
+                foreach (var ui in Object.FindObjectsOfType<EventSystems.UIBehaviour>()) Engine.Call(ui, "OnRectTransformDimensionsChange");
         }
     }
 
