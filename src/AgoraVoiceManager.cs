@@ -2,8 +2,7 @@ using Agora.Rtc;
 using UnityEngine;
 
 /// <summary>
-/// The classroom's voice chat: joins the room's voice channel with the token the server gave,
-/// and leaves it when the scene closes.
+/// The classroom's voice chat: joins the room's voice channel with the token the server gave.
 /// </summary>
 public class AgoraVoiceManager : MonoBehaviour
 {
@@ -14,10 +13,5 @@ public class AgoraVoiceManager : MonoBehaviour
         rtcEngine = RtcEngine.CreateAgoraRtcEngine();
         rtcEngine.EnableAudio();
         rtcEngine.JoinChannel(token, channel);
-    }
-
-    void OnDestroy()
-    {
-        rtcEngine?.Dispose();
     }
 }

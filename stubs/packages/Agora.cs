@@ -1,5 +1,5 @@
 // Stand-in for the Agora RTC voice SDK (Agora.Rtc) behind AgoraVoiceManager: a voice service is not
-// rebuilt. The engine only records the channel it joined with its token, and leaving it.
+// rebuilt. The engine only records the channel it joined with its token.
 using UnityEngine;
 
 namespace Agora.Rtc
@@ -19,14 +19,5 @@ namespace Agora.Rtc
             Debug.Log("[Agora] joined voice channel " + channelId);
             return 0;
         }
-
-        public int LeaveChannel()
-        {
-            if (InChannel) Debug.Log("[Agora] left voice channel " + ChannelId);
-            InChannel = false;
-            return 0;
-        }
-
-        public void Dispose() => LeaveChannel();
     }
 }
