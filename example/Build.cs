@@ -85,6 +85,16 @@ public static class B
 
     static bool IsEngineType(Type t) => t.Namespace != null && (t.Namespace.StartsWith("UnityEngine") || t.Namespace == "TMPro");
 
+    /// <summary>Makes an object of the world something the player's camera ray can use (UIClickable3D).</summary>
+    public static UIClickable3D Clickable(GameObject o, string tip, UnityAction action)
+    {
+        var c = o.AddComponent<UIClickable3D>();
+        c._interactToolip = tip;
+        Get<UIClickable3D.OnInteract>(c, "_OnInteract").AddListener(action);
+        o.AddComponent<BoxCollider>();
+        return c;
+    }
+
     /// <summary>A blank placeholder for missing art.</summary>
     public static Texture2D Art(string name, int w = 8, int h = 8) => new Texture2D(w, h) { name = name };
     public static Sprite Sprite(string name) => new Sprite { name = name };

@@ -35,7 +35,7 @@ public static partial class Scenes
         c.btnjoinroom = B.Button("btnjoinroom", join, c.TryConnectClasRoom, "Join").gameObject;
         c.tjoinStatus = B.Text("tjoinStatus", join);
         c.tjoinStatus.gameObject.SetActive(false);
-        Clickable("PapanRuangKelas", B.Obj("AreaRuangKelas").transform, "Ruang Kelas Virtual", c.openPanel);
+        B.Clickable(B.Obj("PapanRuangKelas", B.Obj("AreaRuangKelas").transform), "Ruang Kelas Virtual", c.openPanel);
 
         if (w.Scene != "RuangKelas") return;
 

@@ -14,14 +14,6 @@ public static partial class Scenes
     static UnityAction Off(GameObject g) => () => g.SetActive(false);
     static UnityAction On(GameObject g) => () => g.SetActive(true);
 
-    static void Clickable(string n, Transform p, string tip, UnityAction a)
-    {
-        var u = B.Add<UIClickable3D>(n, p);
-        u.gameObject.AddComponent<BoxCollider>();
-        u._interactToolip = tip;
-        B.Get<UIClickable3D.OnInteract>(u, "_OnInteract").AddListener(a);
-    }
-
     /// <summary>A add/edit form as ShowAddMateri/ShowAddModul read it: child 1 the window, its children 1 title, 3 and 5 inputs, 6 add, 7 save.</summary>
     static GameObject Form(string n, Transform p, out TMP_InputField name, out TMP_InputField desc, UnityAction add, UnityAction save)
     {
@@ -285,13 +277,13 @@ public static partial class Scenes
         // The world: the class board opens the join panel; in the class room, the teacher's desk
         // opens the class management, the subject board the student's subject list, the door leads back.
         var area = B.Obj("AreaKelas").transform;
-        Clickable("PapanKelas", area, "Masuk Kelas", k.OpenJoinPanel);
+        B.Clickable(B.Obj("PapanKelas", area), "Masuk Kelas", k.OpenJoinPanel);
         var room = B.Obj("RuangBelajar", area).transform;
         room.position = new Vector3(60, 0, 0);
         k.PositionRk = B.Obj("PosisiMasuk", room);
-        Clickable("MejaGuru", room, "Kelola Kelas", On(k.manageKelasPanel) + k.GetKelasDetail);
-        Clickable("PapanMateri", room, "Daftar Mapel", k.OpenListMateriDumy);
-        Clickable("PintuKeluar", room, "Keluar Kelas", k.TPBack);
+        B.Clickable(B.Obj("MejaGuru", room), "Kelola Kelas", On(k.manageKelasPanel) + k.GetKelasDetail);
+        B.Clickable(B.Obj("PapanMateri", room), "Daftar Mapel", k.OpenListMateriDumy);
+        B.Clickable(B.Obj("PintuKeluar", room), "Keluar Kelas", k.TPBack);
         B.Fill(k, ui);
     }
 }

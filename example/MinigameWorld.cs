@@ -27,6 +27,6 @@ public static partial class Scenes
         B.Add<Text>("Username", lb.ownHiscore.transform);
         B.Add<Text>("Score", lb.ownHiscore.transform);
         B.Button("BtnCloseLeaderboard", c, lb.CloseLeaderboard, "X");
-        Parts.Clickable(B.Obj("Leaderboard"), "Leaderboard", lb.GetLeaderboard);
+        B.Clickable(B.Obj("Leaderboard"), "Leaderboard", lb.GetLeaderboard);
     }
 }

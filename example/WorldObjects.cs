@@ -103,7 +103,7 @@ public static partial class Scenes
         // Ogoh-ogoh frame and its own panel.
         var ogohPanel = B.Obj("PanelGalery", ui, false);
         var ogoh = B.Add<OgohFrameHelper>("OgohFrame");
-        Parts.Clickable(ogoh.gameObject, "", ogoh.Open);
+        B.Clickable(ogoh.gameObject, "", ogoh.Open);
         (ogoh.Nama, ogoh.Nim) = ("Ogoh-ogoh Kala Rau", "2201001");
         ogoh.textDetail = B.Text("Detail", ogoh.transform);
         ogoh.Mrenderer = B.Add<MeshRenderer>("Picture", ogoh.transform);
@@ -117,7 +117,7 @@ public static partial class Scenes
         var boardPanel = B.Obj("PanelPapanInfo", ui, false);
         B.Text("Text", boardPanel.transform, "Selamat datang di kampus! Gedung A: Rektorat, Gedung B: Perpustakaan.");
         B.Button("BtnClose", boardPanel.transform, () => { boardPanel.SetActive(false); g.EnableControll(); }, "X");
-        Parts.Clickable(B.Obj("PapanInfo"), "Papan Informasi", () => { boardPanel.SetActive(true); g.DisableControll(true, false); });
+        B.Clickable(B.Obj("PapanInfo"), "Papan Informasi", () => { boardPanel.SetActive(true); g.DisableControll(true, false); });
 
         // Banner "1": the picture on child 0, a click opens it in the detail panel.
         var banner = B.Add<DynamicBanner>("Banner1");
@@ -125,7 +125,7 @@ public static partial class Scenes
         banner.meshRenderer = B.Add<MeshRenderer>("BannerImage", banner.transform);
         banner.dynamicBannerHelper = banner.gameObject.AddComponent<DynamicBannerHelper>();
         banner.dynamicBannerHelper.FrameDetailManager = detail;
-        Parts.Clickable(banner.gameObject, "Lihat Banner", banner.dynamicBannerHelper.OpenBannerImage);
+        B.Clickable(banner.gameObject, "Lihat Banner", banner.dynamicBannerHelper.OpenBannerImage);
 
         // Portals, each saving where the player stood before the trip.
         foreach (var (name, scene) in new[] { ("PortalLoby", "Loby"), ("PortalGores", "GoresStudio"), ("PortalGedung", "Dalam Gedung"), ("PortalGlobal", "Globalmain") })
@@ -134,7 +134,7 @@ public static partial class Scenes
             var portal = o.AddComponent<PortalHelper>();
             var save = o.AddComponent<PositionSaveHelper>();
             UnityAction go = scene switch { "Loby" => portal.TPLoby, "GoresStudio" => portal.TPGores, "Dalam Gedung" => portal.TPQuaviren, _ => () => portal.TPTargetScene(scene) };
-            Parts.Clickable(o, "Pergi ke " + scene, () => { save.SavePlayerPos(); go(); });
+            B.Clickable(o, "Pergi ke " + scene, () => { save.SavePlayerPos(); go(); });
         }
         var off = B.Add<OffworldTeleporter>("OffworldTeleporter");
         off.gameObject.AddComponent<BoxCollider>().isTrigger = true;
@@ -159,7 +159,7 @@ public static partial class Scenes
         UnityAction hideButtons = () => dialog.btn.ForEach(b => b.SetActive(false));
         dialog.btn.Add(B.Button("BtnOK", dialog.dialogUI.transform, () => { hideButtons(); check.Check(); }, "OK", false).gameObject);
         dialog.btn.Add(B.Button("BtnCancel", dialog.dialogUI.transform, () => { hideButtons(); dialog.ForceCloseDialog(); }, "Batal", false).gameObject);
-        Parts.Clickable(npc, "Adiio", ask.PlayDialog);
+        B.Clickable(npc, "Adiio", ask.PlayDialog);
 
         var radial = B.Add<RadialMenuUI>("RadialMenu", ui);
         radial.toSwitch = new[] { "Emote", "Kamera", "Peta" }.Select(n => B.Add<Animator>("Radial" + n, radial.transform)).ToArray();
@@ -177,23 +177,23 @@ public static partial class Scenes
             s.AddComponent<MeshRenderer>(); s.AddComponent<AudioSource>(); s.AddComponent<VideoPlayer>();
             return s;
         }).ToArray();
-        Parts.Clickable(B.Obj("BtnNextVideo", wall.transform), "Video berikutnya", wall.NextVid);
-        Parts.Clickable(B.Obj("BtnPrevVideo", wall.transform), "Video sebelumnya", wall.PreVideo);
+        B.Clickable(B.Obj("BtnNextVideo", wall.transform), "Video berikutnya", wall.NextVid);
+        B.Clickable(B.Obj("BtnPrevVideo", wall.transform), "Video sebelumnya", wall.PreVideo);
         var online = B.Add<OnlineVideoLoader>("OnlineVideo");
         online.videoPlayer = online.gameObject.AddComponent<VideoPlayer>();
         online.videoUrl = "https://video.example/kampus-360.mp4";
         var pictures = B.Add<Switch_Pictures>("PictureBoard");
         pictures.fotoTexture.AddRange(new[] { "foto_a", "foto_b", "foto_c" }.Select(n => B.Art(n)));
         pictures.fotoMeshPlace = pictures.gameObject.AddComponent<MeshRenderer>();
-        Parts.Clickable(B.Obj("BtnNextPicture", pictures.transform), "Foto berikutnya", pictures.Next);
-        Parts.Clickable(B.Obj("BtnPrevPicture", pictures.transform), "Foto sebelumnya", pictures.Previous);
+        B.Clickable(B.Obj("BtnNextPicture", pictures.transform), "Foto berikutnya", pictures.Next);
+        B.Clickable(B.Obj("BtnPrevPicture", pictures.transform), "Foto sebelumnya", pictures.Previous);
         var slides = B.Add<NextBackImageToMaterial>("Slideshow");
         slides.listTexture.AddRange(new[] { "slide_1", "slide_2", "slide_3" }.Select(n => B.Art(n)));
         slides.targetRenderer = slides.gameObject.AddComponent<MeshRenderer>();
         slides.butnnext = B.Obj("BtnNextSlide", slides.transform);
         slides.butnprev = B.Obj("BtnPrevSlide", slides.transform);
-        Parts.Clickable(slides.butnnext, "Berikutnya", slides.Next);
-        Parts.Clickable(slides.butnprev, "Sebelumnya", slides.Prev);
+        B.Clickable(slides.butnnext, "Berikutnya", slides.Next);
+        B.Clickable(slides.butnprev, "Sebelumnya", slides.Prev);
 
         // Lift doors: a scene network object, alive once connected.
         var lift = B.Obj("Lift", null, false);
@@ -267,20 +267,12 @@ public static partial class Scenes
             s.minValue = 1; s.maxValue = 3; s.value = 1;
         }
 
-        internal static void Clickable(GameObject o, string tip, UnityAction action)
-        {
-            var c = o.AddComponent<UIClickable3D>();
-            c._interactToolip = tip;
-            B.Get<UIClickable3D.OnInteract>(c, "_OnInteract").AddListener(action);
-            o.AddComponent<BoxCollider>();
-        }
-
         /// <summary>A frame: children 0–3 its layouts by orientation (a picture on each), then its caption.</summary>
         internal static void Frame(Transform parent, string name, imageInfo info)
         {
             var f = B.Add<PhotoFrameObject>(name, parent);
             f.imageDetail = info;
-            Clickable(f.gameObject, "", f.OpenFrameDetailPanel);
+            B.Clickable(f.gameObject, "", f.OpenFrameDetailPanel);
             foreach (var layout in new[] { "Landscape", "Portrait", "Layout2", "Layout3" })
                 B.Add<MeshRenderer>("Picture", B.Obj(layout, f.transform).transform);
             var panel = B.Obj("Panel", B.Obj("Caption", f.transform).transform).transform;
