@@ -191,6 +191,7 @@ public class Commands
                 case Slider sl: s += $" [slider {sl.value:0.##}]"; break;
                 case RawImage r: s += $" [image {r.texture?.name ?? "none"}]"; break;
                 case Image i when i.sprite != null: s += $" [image {i.sprite.name}]"; break;
+                case SpriteRenderer r when r.sprite != null: s += $" [image {r.sprite.name}]"; break;
                 case Button b: s += b.interactable ? " [button]" : " [button, disabled]"; break;
             }
         return s;

@@ -13,9 +13,7 @@ public class MiniGame1GameManager : GameManager
 
     protected override void SetPlayerInput(bool on)
     {
-        var input = _currentPlayer != null ? _currentPlayer.GetComponent<PlayerOfflineInput>() : FindObjectOfType<PlayerOfflineInput>();
-        if (input == null) return;
-        _currentPlayer = input.gameObject;
+        var input = _currentPlayer.GetComponent<PlayerOfflineInput>();
         input.Horizontal = input.Vertical = input.CamH = input.CamV = 0;
         input.Jump = input.Sprint = false;
         input.enabled = on;

@@ -25,11 +25,6 @@ public class NotificationSystem : MonoBehaviour
         instance = this;
     }
 
-    private void OnDestroy()
-    {
-        instance = null;
-    }
-
     public void ShowConfirmDialog(Action action, string title, string message)
     {
         confirmAction = action;

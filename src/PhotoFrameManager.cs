@@ -7,17 +7,13 @@ public class PhotoFrameManager : MonoBehaviour
 
     void Start()
     {
-        LoadFrame();
-        AplyTexture();
     }
 
     void LoadFrame()
     {
-        if (framObj.Count == 0) framObj.AddRange(GetComponentsInChildren<PhotoFrameObject>(true));
     }
 
     public void AplyTexture()
     {
-        foreach (var frame in framObj) frame.Init();
     }
 }

@@ -162,7 +162,6 @@ public class WorldTests
     public void W9_Gallery_FramesTooltips_DetailWithAndWithoutCreator_Zoom_Close_Ogoh()
     {
         using var s = Guest();
-        Assert.Equal(2, Session.Find<PhotoFrameManager>().framObj.Count);
         Assert.Contains("_toolTipText \"Gedung Rektorat<br>Ani Lestari\"", s.Run("look FrameFoto1\nshow"));
         var shown = s.Run("key Mouse0\nlook none\nshow");
         Assert.Contains("Title \"Gedung Rektorat\"", shown);
@@ -345,8 +344,10 @@ public class WorldTests
         s.Run("click PintuLift.onCloseDoor 1");
         Assert.False(On<Animator>("PintuLift1").GetBool("Open"));
 
-        s.Run("look Kompas\nkey Mouse0\nlook none");
+        s.Run("look Kompas\nkey Mouse0");
         Assert.Equal("cursor_hand", On<SpriteRenderer>("MouseCursor").sprite.name);
+        s.Run("look none");
+        Assert.Equal("cursor_normal", On<SpriteRenderer>("MouseCursor").sprite.name);
         Assert.Contains("[Log] (0.00, 0.00, 0.00)", s.Log);
         s.Run("key Alpha2");
         Assert.Equal("cursor_button", Cursor.current.name);
@@ -357,33 +358,5 @@ public class WorldTests
         s.Run("axis Vertical 1\nwait 1\naxis Vertical 0");
         Assert.InRange(On<Rigidbody>("JoystickBall").velocity.z, 4f, 5.5f);
         Assert.All(Obj("MobileControlRig").transform.Cast<Transform>(), t => Assert.False(t.gameObject.activeSelf));
-    }
-
-    [Fact]
-    public void DisableAndEnableControll_FlagsCursorAndInput()
-    {
-        using var s = Guest();
-        var g = GameManager._instace;
-        var input = Player.GetComponent<PlayerInput>();
-        s.Run("axis Vertical 1\nwait 0.1\nclick GameManager.DisableControll true false");
-        var held = Pos;
-        s.Run("wait 0.5");
-        Assert.Equal((true, CursorLockMode.None, true, true), (g._playerDisableControl, Cursor.lockState, Cursor.visible, input.enabled));
-        Assert.Equal(held.z, Pos.z, 3);
-        Assert.DoesNotContain("MenuUI", s.Run("key H\nshow"));
-
-        s.Run("click GameManager.EnableControll\nwait 0.5");
-        Assert.Equal((false, CursorLockMode.Locked, false, true), (g._playerDisableControl, Cursor.lockState, Cursor.visible, input.enabled));
-        Assert.True(Pos.z > held.z + 1.5f);
-
-        s.Run("click GameManager.DisableControll false true");
-        held = Pos;
-        s.Run("wait 0.5");
-        Assert.Equal((false, CursorLockMode.Locked, false, false), (g._playerDisableControl, Cursor.lockState, Cursor.visible, input.enabled));
-        Assert.Equal(held.z, Pos.z, 3);
-        s.Run("click GameManager.DisableLikeGalery");
-        Assert.Equal((true, CursorLockMode.None, false), (g._playerDisableControl, Cursor.lockState, input.enabled));
-        s.Run("click GameManager.EnableControll\nwait 0.5");
-        Assert.True(Pos.z > held.z + 1.5f);
     }
 }

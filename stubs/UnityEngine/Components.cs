@@ -53,7 +53,6 @@ namespace UnityEngine
         [SerializeField] Material m_Material;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public Material material { get => m_Material ??= new Material(); set => m_Material = value; }
-        public Material sharedMaterial { get => material; set => material = value; }
         public Material[] materials { get => new[] { material }; set => material = value.Length > 0 ? value[0] : null; }
     }
 
@@ -129,7 +128,6 @@ namespace UnityEngine
         public void SetBool(string n, bool v) => bools[n] = v;
         public bool GetBool(string n) => bools.TryGetValue(n, out var v) && v;
         public void SetTrigger(string n) => triggers.Add(n);
-        public void ResetTrigger(string n) => triggers.Remove(n);
     }
 
     public class Canvas : Behaviour { }
@@ -170,7 +168,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public bool isKinematic;
         public void AddForce(Vector3 force, ForceMode mode) => velocity += mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime;
     }
 }

@@ -492,7 +492,6 @@ namespace UnityEngine
     {
         public bool isDone => true;
         public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Time
@@ -500,9 +499,6 @@ namespace UnityEngine
         public static float time => Engine.CurrentTime;
         public static float unscaledTime => Engine.CurrentTime;
         public static float deltaTime => Engine.Step;
-        public static float unscaledDeltaTime => Engine.Step;
         public static float fixedDeltaTime => Engine.Step;
-        public static int frameCount => Engine.FrameCount;
-        public static float timeScale { get; set; } = 1f;
     }
 }

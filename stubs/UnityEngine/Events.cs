@@ -15,8 +15,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> calls = new List<Delegate>();
-        public int GetListenerCount() => calls.Count;
-        public void RemoveAllListeners() => calls.Clear();
         protected void Fire(params object[] args)
         {
             foreach (var d in calls.ToList()) d.DynamicInvoke(args);

@@ -22,8 +22,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get => objName; set => objName = value ?? ""; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
 
         internal static bool IsDead(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static implicit operator bool(Object o) => !IsDead(o);
@@ -62,8 +60,6 @@ namespace UnityEngine
             return (Object[])arr;
         }
     }
-
-    [Flags] public enum HideFlags { None = 0 }
 
     public sealed class GameObject : Object
     {
@@ -155,7 +151,6 @@ namespace UnityEngine
                 Engine.OnEnabledChanged(this, was);
             }
         }
-        public bool isActiveAndEnabled => enabledFlag && gameObject != null && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -31,7 +31,6 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static bool isBatchMode => Environment.GetCommandLineArgs().Contains("-batchmode");
         public static int targetFrameRate { get; set; } = -1;
-        public static string persistentDataPath => Path.GetTempPath();
         public static readonly List<string> OpenedUrls = new List<string>();
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Output.WriteLine("[OpenURL] " + url); }
         public static void Quit() { Debug.Output.WriteLine("[Quit]"); Engine.QuitRequested = true; }
@@ -77,17 +76,18 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        /// <summary>Keys pressed on the frame before: released (up) on this one.</summary>
+        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         /// <summary>The start's `key`: the key is down for this frame.</summary>
         public static void PressKey(KeyCode k) => down.Add(k);
         /// <summary>The start's `axis`: held until set again (a key name held as 1 counts as GetKey).</summary>
         public static void SetAxis(string name, float value) { if (value == 0) axes.Remove(name); else axes[name] = value; }
-        internal static void EndFrame() => down.Clear();
-        internal static void Reset() { down.Clear(); axes.Clear(); }
+        internal static void EndFrame() { up.Clear(); up.UnionWith(down); down.Clear(); }
+        internal static void Reset() { down.Clear(); up.Clear(); axes.Clear(); }
 
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => false;
         public static bool GetKey(KeyCode k) => down.Contains(k) || axes.ContainsKey(k.ToString());
         public static bool GetButtonDown(string button) => button == "Jump" && down.Contains(KeyCode.Space);
         public static bool GetButton(string button) => button == "Jump" && GetKey(KeyCode.Space);
@@ -95,7 +95,7 @@ namespace UnityEngine
         public static float GetAxisRaw(string name) => Math.Sign(GetAxis(name));
         public static bool GetMouseButtonDown(int b) => down.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonUp(int b) => false;
+        public static bool GetMouseButtonUp(int b) => up.Contains(KeyCode.Mouse0 + b);
         public static Vector3 mousePosition => Vector3.zero;
         public static int touchCount => 0;
         public static Touch GetTouch(int i) => new Touch();
@@ -147,11 +147,7 @@ namespace UnityEngine
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Data.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue;
         public static void SetInt(string key, int value) => Set(key, (long)value);
-        public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue;
-        public static void SetFloat(string key, float value) => Set(key, (double)value);
-        public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) { Data.Remove(key); Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
     }
 
     public static class Resources

@@ -21,6 +21,5 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.RequestScene(sceneName);
         public static void LoadScene(int buildIndex) =>
             Engine.RequestScene(buildIndex >= 0 && buildIndex < Engine.BuildScenes.Length ? Engine.BuildScenes[buildIndex] : "#" + buildIndex);
-        public static int sceneCountInBuildSettings => Engine.BuildScenes.Length;
     }
 }

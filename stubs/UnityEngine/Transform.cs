@@ -89,7 +89,6 @@ namespace UnityEngine
             return null;
         }
 
-        public int GetSiblingIndex() => parentRef == null ? 0 : parentRef.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (parentRef == null) return;
@@ -97,9 +96,6 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(Math.Clamp(index, 0, list.Count), this);
         }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentRef) if (t == p) return true; return false; }
 
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
     }
@@ -107,7 +103,6 @@ namespace UnityEngine
     public class RectTransform : Component
     {
         public Vector2 sizeDelta { get; set; }
-        public Vector2 anchoredPosition { get; set; }
     }
 
     public enum Space { World, Self }

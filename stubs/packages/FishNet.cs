@@ -141,12 +141,6 @@ namespace FishNet.Managing.Client
             return true;
         }
 
-        public bool StopConnection()
-        {
-            if (Started) Disconnect();
-            return true;
-        }
-
         void Raise(LocalConnectionState s) => OnClientConnectionState?.Invoke(new ClientConnectionStateArgs(s));
 
         void Connect()
@@ -278,11 +272,10 @@ namespace FishNet.Object
         public virtual void Awake___UserLogic() { }
         public virtual void OnStartClient() { }
         public virtual void OnStartServer() { }
-        public virtual void OnStopClient() { }
     }
 
     [AttributeUsage(AttributeTargets.Method)] public class ServerRpcAttribute : Attribute { public bool RequireOwnership = true; public bool RunLocally; }
-    [AttributeUsage(AttributeTargets.Method)] public class ObserversRpcAttribute : Attribute { public bool BufferLast; public bool RunLocally; }
+    [AttributeUsage(AttributeTargets.Method)] public class ObserversRpcAttribute : Attribute { public bool RunLocally; }
     [AttributeUsage(AttributeTargets.Method)] public class TargetRpcAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Method)] public class ClientAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Method)] public class ServerAttribute : Attribute { }

@@ -56,7 +56,6 @@ public class VariableJoystick : MonoBehaviour
 
 public class UltimateTouchpad : MonoBehaviour
 {
-    public string touchpadName = "touch";
     public static float GetHorizontalAxis(string name) => Input.GetAxis("Mouse X");
     public static float GetVerticalAxis(string name) => Input.GetAxis("Mouse Y");
     public int positioningUpdates;

@@ -25,7 +25,6 @@ namespace TMPro
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public SubmitEvent onSubmit = new SubmitEvent();
         [SerializeField] string m_Text = "";
         public string text
         {
@@ -67,7 +66,5 @@ namespace TMPro
         {
             if (captionText != null) captionText.text = options.Count > m_Value ? options[m_Value].text : "";
         }
-        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
-        public void AddOptions(List<string> list) { foreach (var s in list) options.Add(new OptionData(s)); RefreshShownValue(); }
     }
 }

@@ -161,17 +161,5 @@ namespace ServerStandIn
             foreach (var m in ModulOf(s)) DeleteModul(m);
             Subjects.Remove(s);
         }
-
-        /// <summary>Adds an announcement dated now (its image, when given, goes to the bucket as linkfoto).</summary>
-        public Informasi AddInformasi(string text, string linkfoto = "", byte[] image = null)
-        {
-            lock (this)
-            {
-                if (image != null) Bucket[linkfoto] = image;
-                var i = new Informasi { Id = NewId(), Text = text, LinkFoto = linkfoto ?? "", Date = WebServer.Stamp(DateTime.Now) };
-                Announcements.Add(i);
-                return i;
-            }
-        }
     }
 }

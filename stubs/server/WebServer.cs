@@ -32,7 +32,7 @@ namespace ServerStandIn
     {
         public Data Data { get; }
         /// <summary>The host the server binds and hands out as the game servers' ip.</summary>
-        public string Host { get; set; } = "127.0.0.1";
+        public string Host { get; } = "127.0.0.1";
         public int Port { get; private set; }
         public string BaseUrl => "http://" + Host + ":" + Port;
         /// <summary>How long a new class room stays "launching" (port "").</summary>
