@@ -244,7 +244,7 @@ public static partial class Scenes
         walker.playerCam = B.Add<Camera>("WalkerCamera", walker.transform);
         walker.groundCheck = B.Obj("GroundCheck", walker.transform).transform;
         walker.jogSpeed = 3; walker.sprintSpeed = 6; walker.defaultFOV = 60; walker.sprintFOV = 70; walker.FOVChangeSpeed = 5;
-        walker.sprintKeyCode = KeyCode.LeftShift; walker.gravity = -9.81f; walker.jumpHeight = 3; walker.groundCheckDistance = 0.2f;
+        walker.sprintKeyCode = KeyCode.LeftShift; walker.jumpKeyCode = KeyCode.Space; walker.gravity = -9.81f; walker.jumpHeight = 3; walker.groundCheckDistance = 0.2f;
 
         if (w.Scene != "Dalam Gedung") return; // elsewhere the player's PlayerInput is the one found
         var auth = B.Obj("ServerAuthPlayer", null, false);

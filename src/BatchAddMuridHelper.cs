@@ -20,8 +20,8 @@ public class BatchAddMuridHelper : MonoBehaviour
 
     public void BatchAdd()
     {
-        // The handler is subscribed before the dialog opens and removed in OnGetPath once the
-        // request has been sent.
+        // The handler is subscribed before the dialog opens and removed when the dialog answers,
+        // picked or cancelled.
         Singleton<FileBrowser>.Instance.OnOpenFilesComplete += onOpenFilesComplete;
         OpenFile();
     }
@@ -56,7 +56,7 @@ public class BatchAddMuridHelper : MonoBehaviour
         if (permission == NativeFilePicker.Permission.Denied)
             NativeFilePicker.RequestPermission(true);
 
-        string[] fileTypes = new string[] { "csv/*", "audio/*", "/*" };
+        string[] fileTypes = new string[] { "text/csv", "text/comma-separated-values" };
         var ooo = NativeFilePicker.PickFile((paths) =>
         {
             // A null path means the user cancelled, and then nothing is read or sent.
@@ -86,6 +86,7 @@ public class BatchAddMuridHelper : MonoBehaviour
     public void onOpenFilesComplete(bool selected, string singleFile, string[] files)
     {
         // Cancelling the desktop dialog leaves selectedFilePath unchanged and sends no request.
+        Singleton<FileBrowser>.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
         if (selected)
         {
             selectedFilePath = singleFile;

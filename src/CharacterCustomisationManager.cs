@@ -71,8 +71,8 @@ public class CharacterCustomisationManager : MonoBehaviour
             femaleObj.SetActive(true);
 
             curent.SetBodyShape(CharacterCustomization.BodyShapeType.Fat, data.Fat);
-            curent.SetBodyShape(CharacterCustomization.BodyShapeType.Muscles, data.Slimness);
-            curent.SetBodyShape(CharacterCustomization.BodyShapeType.Thin, data.Breast);
+            curent.SetBodyShape(CharacterCustomization.BodyShapeType.Slimness, data.Slimness);
+            curent.SetBodyShape(CharacterCustomization.BodyShapeType.Breast, data.Breast);
         }
 
         curent.SetHeadByIndex(data.Head);
@@ -85,6 +85,7 @@ public class CharacterCustomisationManager : MonoBehaviour
 
 
         curent.SetHeight(data.Height);
+        curent.SetMaterialByIndex(data.SkinColor);
 
     }
 

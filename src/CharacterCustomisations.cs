@@ -53,6 +53,8 @@ public class CharacterCustomisations : MonoBehaviour
         }
         catch
         {
+            hair = shirt = pant = shoe = accesories = 0;
+            disableOther();
             HairBase[Gender].transform.GetChild(0).gameObject.SetActive(true);
             ShirtBase[Gender].transform.GetChild(0).gameObject.SetActive(true);
             PantBase[Gender].transform.GetChild(0).gameObject.SetActive(true);

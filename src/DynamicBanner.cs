@@ -49,6 +49,7 @@ public class DynamicBanner : MonoBehaviour
             }
            
         }
+        www.Dispose();
     }
     IEnumerator DownloadImage()
     {
@@ -74,5 +75,6 @@ public class DynamicBanner : MonoBehaviour
                 rawImage.texture= downloadedTexture;
             }
         }
+        www.Dispose();
     }
 }

@@ -31,7 +31,7 @@ public class FrameDetailManager : MonoBehaviour
     }
     public void OpenPanel(imageInfo detail)
     {
-        if (detail.creator.Equals(null)||detail.creator.Equals("") || detail.creator == "")
+        if (detail.creator == null||detail.creator.Equals("") || detail.creator == "")
         {
             for (int x = 0; x < 2; x++)
             {

@@ -112,6 +112,7 @@ public class ImportExportSoalQuisHelper : MonoBehaviour
         }
         // Already removed in onOpenFilesComplete. Removing an absent handler does nothing.
         Crosstales.FB.FileBrowser.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
+        www.Dispose();
         // Loading is hidden on both the error and success paths.
         LoadingApi.instace.DisableLoading();
     }

@@ -262,7 +262,7 @@ public class InformasiManager : MonoBehaviour
             linknew = linknew + item.linkfoto;
         }
         Debug.Log(comparestringOld + ":" + comparestringnew);
-        if (comparestringOld.Equals(comparestringnew))
+        if (comparestringOld.Equals(comparestringnew) && linkold.Equals(linknew))
         {
             return false;
         }

@@ -59,7 +59,7 @@ public class KelasManager : MonoBehaviour
         dropdownkelas.options.Clear();
         idkelasTemp.Clear();
 
-        if(PlayerPrefs.GetString("id") == null)
+        if(string.IsNullOrEmpty(PlayerPrefs.GetString("id")))
         {
             restrictedpanel.gameObject.SetActive(true);
             return;
@@ -242,7 +242,7 @@ public class KelasManager : MonoBehaviour
     public void GetKelasProgress()
     {
 
-        string DownloadLink = "https://campus.example/progressmaterikelas.html" + "?id=" + idkelasTemp[selectedID].ToString()+"&name=" + lastkelasdetailResponse.nama_kelas;
+        string DownloadLink = "https://campus.example/progressmaterikelas.html" + "?id=" + idkelasTemp[selectedID].ToString()+"&name=" + Uri.EscapeDataString(lastkelasdetailResponse.nama_kelas);
 
         Application.OpenURL(DownloadLink);
     }
@@ -1103,7 +1103,7 @@ public class KelasManager : MonoBehaviour
 
             }
 
-            int percent = (numDone * 100) / res.minimum_modules;
+            int percent = (numDone * 100) / (res.minimum_modules == 0 ? 3 : res.minimum_modules);
 
             card.transform.GetChild(4).GetComponent<ProgressBar>().currentPercent = percent;
             card.transform.GetChild(4).GetComponent<ProgressBar>().ChangeValue(percent);
@@ -1140,7 +1140,7 @@ public class KelasManager : MonoBehaviour
             btnDownloadSertif.gameObject.SetActive(true);
             btnDownloadSertif.GetComponent<OpenURL>().url = AuthManager.instance.domainSetting.ApiBase +
                 "downloadsertifikat.php?e=" +
-                GetSertifDownloadLink(Muridmaterikelas_idlast, "",AuthManager.instance.fullname, lastKelasName);
+                Uri.EscapeDataString(GetSertifDownloadLink(Muridmaterikelas_idlast, "",AuthManager.instance.fullname, lastKelasName));
         }
         else
         {
@@ -1230,7 +1230,7 @@ public class KelasManager : MonoBehaviour
 
             //get percentage
 
-            int hasil = (numDone * 100) / res.minimum_modules;
+            int hasil = (numDone * 100) / (res.minimum_modules == 0 ? 3 : res.minimum_modules);
             progressbarComplete.value = hasil;
             tprogressComplete.text = "Progres " + hasil.ToString() + " %";
 

@@ -137,5 +137,6 @@ public class MinigameLeaderboard : MonoBehaviour
                 Debug.LogError("Gagal mengambil data 10 besar.");
             }
         }
+        www.Dispose();
     }
 }

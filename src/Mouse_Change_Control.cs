@@ -23,7 +23,7 @@ public class Mouse_Change_Control : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.Alpha2))
         {
-            Cursor.SetCursor(cursor_OnButton, normalCursorHotSpot, CursorMode.Auto);
+            Cursor.SetCursor(cursor_OnButton, onButtonCursorHotSpot, CursorMode.Auto);
         }
 
     }
@@ -36,6 +36,6 @@ public class Mouse_Change_Control : MonoBehaviour
 
     public void OnButtonCursorExit()
     {
-        Cursor.SetCursor(cursor_normal, onButtonCursorHotSpot, CursorMode.Auto);
+        Cursor.SetCursor(cursor_normal, normalCursorHotSpot, CursorMode.Auto);
     }
 }

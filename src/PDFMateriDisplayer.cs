@@ -103,6 +103,7 @@ public class PDFMateriDisplayer : MonoBehaviour
             Pdfrenderer = new PDFRenderer();
             float x = pdfDocument.GetPage(CurentPage).GetPageSize().x;
             float y = pdfDocument.GetPage(CurentPage).GetPageSize().y;
+            Destroy(tex);
             tex = Pdfrenderer.RenderPageToTexture(pdfDocument.GetPage(CurentPage), (int)x, (int)y);
             tex.wrapMode = TextureWrapMode.Clamp;
             tex.filterMode = FilterMode.Bilinear;
@@ -146,10 +147,11 @@ public class PDFMateriDisplayer : MonoBehaviour
     IEnumerator WaitPdfPage()
     {
         yield return new WaitForSeconds(.1f);
-        if (pdfDocument.IsValid)
+        if (pdfDocument != null && pdfDocument.IsValid)
         {
             // Turned pages render at a fixed 1920x1080, not the page's own size as on first
             // display.
+            Destroy(tex);
             tex = Pdfrenderer.RenderPageToTexture(pdfDocument.GetPage(CurentPage), 1920, 1080);
             Debug.Log("Update PDF Page:" + CurentPage);
             tex.wrapMode = TextureWrapMode.Clamp;

@@ -33,6 +33,10 @@ public class PingDisplays : MonoBehaviour
             }
             _nextTimeManagerTime = Time.unscaledTime + 1f;
             _timeManager = InstanceFinder.TimeManager;
+            if (_timeManager == null)
+            {
+                return;
+            }
         }
         _pingText.text = "Ping: " + _timeManager.RoundTripTime.ToString() + " ms";
     }

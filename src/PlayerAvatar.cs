@@ -135,8 +135,8 @@ public class PlayerAvatar : NetworkBehaviour
             maleObj.SetActive(false);
             femaleObj.SetActive(true);
             curent.SetBodyShape(CharacterCustomization.BodyShapeType.Fat, Fat);
-            curent.SetBodyShape(CharacterCustomization.BodyShapeType.Muscles, Slimness);
-            curent.SetBodyShape(CharacterCustomization.BodyShapeType.Thin, Breast);
+            curent.SetBodyShape(CharacterCustomization.BodyShapeType.Slimness, Slimness);
+            curent.SetBodyShape(CharacterCustomization.BodyShapeType.Breast, Breast);
         }
         curent.SetHeadByIndex(Head);
         curent.SetHairByIndex(Hair);
@@ -147,6 +147,7 @@ public class PlayerAvatar : NetworkBehaviour
         curent.SetElementByIndex(CharacterCustomization.ClothesPartType.Shoes, Shoes);
 
         curent.SetHeight(Height);
+        curent.SetMaterialByIndex(SkinColor);
     }
 
     #endregion

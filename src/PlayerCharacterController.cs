@@ -64,6 +64,7 @@ public class PlayerCharacterController : NetworkBehaviour
         if (_playerInput.Duduk) return; // Disable akses ke movement ketika pemain duduk
 
 
+        if (_characterController.isGrounded) _ySpeed = 0f;
         _ySpeed += Physics.gravity.y * Time.deltaTime;
 
         if (_characterController.isGrounded && _playerInput.Jump)
@@ -103,9 +104,9 @@ public class PlayerCharacterController : NetworkBehaviour
         _forwardDirection.y = 0f;
 
         _movementVector = ((_characterController.transform.right * _playerInput.Horizontal) + 
-            (_forwardDirection * _playerInput.Vertical)).normalized + new Vector3(0, _ySpeed, 0f);
+            (_forwardDirection * _playerInput.Vertical)).normalized * _moveMultiplier + new Vector3(0, _ySpeed, 0f);
 
-        _characterController.Move(_movementVector * _moveMultiplier * Time.deltaTime);
+        _characterController.Move(_movementVector * Time.deltaTime);
 
         if (_movementVector.x > 0 || _movementVector.x < 0 || _movementVector.z > 0 || _movementVector.z < 0)
         {
@@ -144,7 +145,7 @@ public class PlayerCharacterController : NetworkBehaviour
     {
         if(base.IsServer)
         {
-            Destroy(_characterController);
+            Destroy(GetComponent<CharacterController>());
             Destroy(GetComponent<CapsuleCollider>());
             Destroy(this);
         }

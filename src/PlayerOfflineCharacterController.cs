@@ -53,6 +53,7 @@ public class PlayerOfflineCharacterController : MonoBehaviour
     private void Update()
     {
 
+        if (_characterController.isGrounded) _ySpeed = 0f;
         _ySpeed += Physics.gravity.y * Time.deltaTime;
 
         if (_characterController.isGrounded && _playerInput.Jump)
@@ -88,8 +89,8 @@ public class PlayerOfflineCharacterController : MonoBehaviour
         _forwardDirection.y = 0f;
 
         _movementVector = ((_characterController.transform.right * _playerInput.Horizontal) + 
-            (_forwardDirection * _playerInput.Vertical)).normalized + new Vector3(0, _ySpeed, 0f);
-        _characterController.Move(_movementVector * _moveMultiplier * Time.deltaTime);
+            (_forwardDirection * _playerInput.Vertical)).normalized * _moveMultiplier + new Vector3(0, _ySpeed, 0f);
+        _characterController.Move(_movementVector * Time.deltaTime);
 
         if (_movementVector.x > 0 || _movementVector.x < 0 || _movementVector.z > 0 || _movementVector.z < 0)
         {

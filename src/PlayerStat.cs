@@ -123,7 +123,7 @@ public class PlayerStat : NetworkBehaviour
     {
         if (token.Equals("") || token == null || token.Equals(null))
         {
-            this._playerRole = "Normal";
+            this._playerRoleClient = "Normal";
 
             return;
         }
@@ -197,7 +197,7 @@ public class PlayerStat : NetworkBehaviour
         try
         {
 
-            Vector3 targetPos = new Vector3(Camera.current.transform.position.x, _canvas.transform.position.y, Camera.current.transform.position.z);
+            Vector3 targetPos = new Vector3(Camera.main.transform.position.x, _canvas.transform.position.y, Camera.main.transform.position.z);
             _canvas.transform.rotation = Quaternion.LookRotation(_canvas.transform.position - targetPos);
         }
         catch

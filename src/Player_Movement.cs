@@ -59,7 +59,7 @@ public class Player_Movement : MonoBehaviour
 
         //Jump Function
 
-        if (grounded)
+        if (grounded && velocity.y < 0)
         {
             velocity.y = -2f;
         }
@@ -67,7 +67,7 @@ public class Player_Movement : MonoBehaviour
         {
             velocity.y += gravity * Time.deltaTime; //Gravity makes us faster
         }
-        if (Input.GetButtonDown("Jump"))
+        if (grounded && Input.GetKeyDown(jumpKeyCode))
         {
             velocity.y = jumpHeight;
         }

@@ -63,6 +63,11 @@ public class QuisManager : MonoBehaviour
             // Mulai coroutine untuk update timer setiap detik
             StartCoroutine(timerTiming());
         }
+        else
+        {
+            // Waktu sudah lewat: timer langsung mengirim jawaban
+            StartCoroutine(timerTiming());
+        }
     }
 
     IEnumerator timerTiming()
@@ -446,6 +451,12 @@ public class QuisManager : MonoBehaviour
                 .Catch(err => {
                     Debug.Log("Error Getting player claass" + err.Message);
                     LoadingApi.instace.DisableLoading();
+                    // Quis dibuka lagi agar jawaban bisa dikirim ulang
+                    quispanel.gameObject.SetActive(true);
+                    StartCoroutine(updatejawabanTimer());
+                    if (timeLeft >= TimeSpan.Zero)
+                        StartCoroutine(timerTiming());
+                    NotificationSystem.instance.ShowPopUpDialog("Gagal Mengirim Jawaban", "Coba Lagi Dan Coba Cek Koneksi! Error: " + err.Message);
                 });
     }
 

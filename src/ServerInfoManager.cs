@@ -94,6 +94,7 @@ public class ServerInfoManager : MonoBehaviour
             GetComponent<FishNet.Transporting.Tugboat.Tugboat>().SetPort(Convert.ToUInt16(serverListInfo.address_list[this.CurentIndex].port));
             Debug.Log("Starting Connection To Server No:CurentIndex");
             networkManager.ClientManager.StartConnection();
+            networkManager.ClientManager.OnClientConnectionState -= OnClientConnectionState;
             networkManager.ClientManager.OnClientConnectionState += OnClientConnectionState;
         }
     }

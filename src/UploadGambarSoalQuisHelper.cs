@@ -20,8 +20,8 @@ public class UploadGambarSoalQuisHelper : MonoBehaviour
     public void OpenFileDialog(string soalquisID)
     {
         Debug.Log("selected:" + soalquisID);
-        // The desktop dialog reports its result only through this event. It is unsubscribed after
-        // an upload finishes, not when the dialog is cancelled.
+        // The desktop dialog reports its result only through this event. It is unsubscribed when
+        // the dialog answers, picked or cancelled.
         Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete += this.onOpenFilesComplete;
         // Kept in a field because the upload runs later, from a picker callback, and must send the
         // ID passed here.
@@ -74,6 +74,7 @@ public class UploadGambarSoalQuisHelper : MonoBehaviour
     public void onOpenFilesComplete(bool selected, string singleFile, string[] files)
     {
         // False means the dialog closed without a file.
+        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete -= this.onOpenFilesComplete;
         if (selected)
         {
             selectedFilePath = singleFile;
@@ -139,6 +140,7 @@ public class UploadGambarSoalQuisHelper : MonoBehaviour
             this.GetComponent<ManageQuisManager>().RefreshManageQuis();
         }
         Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete -= this.onOpenFilesComplete;
+        www.Dispose();
         LoadingApi.instace.DisableLoading();
     }
 }

@@ -28,8 +28,8 @@ public class UploadMateriPdfHelper : MonoBehaviour
 
     public void OpenFileDialog(string modulID)
     {
-        // The desktop dialog reports only through this event. It is unsubscribed after an upload
-        // finishes, not on cancel.
+        // The desktop dialog reports only through this event. It is unsubscribed when the dialog
+        // answers, picked or cancelled.
         Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete += this.onOpenFilesComplete;
         // Stored because the upload runs later, from a picker callback.
         this.modulID = modulID;
@@ -79,6 +79,7 @@ public class UploadMateriPdfHelper : MonoBehaviour
     }
     public void onOpenFilesComplete(bool selected, string singleFile, string[] files)
     {
+        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete -= this.onOpenFilesComplete;
         if (selected)
         {
             selectedFilePath = singleFile;
@@ -119,6 +120,7 @@ public class UploadMateriPdfHelper : MonoBehaviour
             KelasManager.instance.DoOpenManageModul();
         }
         Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete -= this.onOpenFilesComplete;
+        www.Dispose();
         LoadingApi.instace.DisableLoading();
     }
 }

@@ -64,12 +64,12 @@ public class WhiteboardManager : NetworkBehaviour
 
 
     [ServerRpc(RequireOwnership = false)]
-    void RpcNewFile(string newPath, NetworkObject player)
+    void RpcNewFile(string newPath, NetworkConnection conn = null)
     {
 
 
-        if (player.GetComponent<PlayerStat>()._playerRoleClient.Equals("Dosen") ||
-            player.GetComponent<PlayerStat>()._playerRoleClient == "Dosen" || GameData.LocalMode)
+        if (conn.FirstObject.GetComponent<PlayerStat>()._playerRoleClient.Equals("Dosen") ||
+            conn.FirstObject.GetComponent<PlayerStat>()._playerRoleClient == "Dosen" || GameData.LocalMode)
         {
             whiteboardName = newPath;
             MaxPage = 1;
@@ -88,12 +88,12 @@ public class WhiteboardManager : NetworkBehaviour
 
 
     [ServerRpc(RequireOwnership = false)]
-    void RpcSetPageMax(int maxPage, NetworkObject player)
+    void RpcSetPageMax(int maxPage, NetworkConnection conn = null)
     {
     
 
-        if (player.GetComponent<PlayerStat>()._playerRoleClient.Equals("Dosen") ||
-            player.GetComponent<PlayerStat>()._playerRoleClient == "Dosen" || GameData.LocalMode)
+        if (conn.FirstObject.GetComponent<PlayerStat>()._playerRoleClient.Equals("Dosen") ||
+            conn.FirstObject.GetComponent<PlayerStat>()._playerRoleClient == "Dosen" || GameData.LocalMode)
         {
             MaxPage = maxPage;
         }
@@ -106,9 +106,10 @@ public class WhiteboardManager : NetworkBehaviour
     {
         yield return new WaitForSeconds(.5f);
 
-        if (pdfDocument.IsValid)
+        if (pdfDocument != null && pdfDocument.IsValid)
         {
             uploadMateriPanelHelper.textCurentFile.text = whiteboardName;
+            Destroy(tex);
             tex = Pdfrenderer.RenderPageToTexture(pdfDocument.GetPage(CurentPage), 1920, 1080);
             Debug.Log("Update PDF Page:" + CurentPage);
             tex.wrapMode = TextureWrapMode.Clamp;
@@ -185,7 +186,7 @@ public class WhiteboardManager : NetworkBehaviour
             NativeFilePicker.RequestPermission(true);
         }
 
-        string[] fileTypes = { "pdf/*", "audio/*","/*" };
+        string[] fileTypes = { "application/pdf" };
 
 
         NativeFilePicker.Permission permission = NativeFilePicker.PickFile((paths) =>
@@ -238,12 +239,13 @@ public class WhiteboardManager : NetworkBehaviour
         {
             txtWaitingUpload.gameObject.SetActive(true);
             txtWaitingUpload.GetComponent<TextMeshProUGUI>().text = "<color=green>(Last Upload Succes)";
-            RpcNewFile(Path.GetFileName(selectedFilePath),gameManager._currentPlayer.GetComponent<NetworkObject>());
+            RpcNewFile(Path.GetFileName(selectedFilePath), base.LocalConnection);
             StartCoroutine(DownloadPDF());
             btnSelect.gameObject.SetActive(true);
             btnUpload.gameObject.SetActive(true);
             materiPanelHelper.EnableButton();
         }
+        www.Dispose();
     }
 
 
@@ -313,7 +315,7 @@ public class WhiteboardManager : NetworkBehaviour
                 pdfDocument = new PDFDocument(www.downloadHandler.data);
                 Debug.Log("Download PDF Complete");
                 uploadMateriPanelHelper.textCurentFile.text = "Curent Class Learning Material:" + whiteboardName;
-                RpcSetPageMax(pdfDocument.GetPageCount(), gameManager._currentPlayer.GetComponent<NetworkObject>());
+                RpcSetPageMax(pdfDocument.GetPageCount(), base.LocalConnection);
 
                 StartCoroutine(UpdateDisplayPdf());
             }
@@ -330,6 +332,7 @@ public class WhiteboardManager : NetworkBehaviour
             int pageCount = pdfDocument.GetPageCount();
             Pdfrenderer.Dispose();
             Pdfrenderer = new PDFRenderer();
+            Destroy(tex);
             tex = Pdfrenderer.RenderPageToTexture(pdfDocument.GetPage(CurentPage), 1920, 1080);
 
             tex.wrapMode = TextureWrapMode.Clamp;

@@ -123,7 +123,13 @@ public class AccountTests
         var editor = s.Run("press BtnAvatar\nwait 0.1\nshow");
         Assert.Contains("nameTag \"Ani Lestari\"", editor);
         Assert.Contains("MaleAvatar", editor);
-        s.Run("press BtnGender\npress BtnPreview\npress BtnEnter");
+        s.Run("press BtnGender");
+        // The asset's own sliders and skin picker.
+        var female = GameObject.Find("FemaleAvatar").GetComponent<CharacterCustomization>();
+        female.SetBodyShape(CharacterCustomization.BodyShapeType.Slimness, 0.3f);
+        female.SetBodyShape(CharacterCustomization.BodyShapeType.Breast, 0.7f);
+        female.materialActiveIndex = 2;
+        s.Run("wait 0.1\npress BtnPreview\npress BtnEnter");
         Assert.Equal("LoaderScene", SceneManager.GetActiveScene().name);
 
         using var next = new Session(server: s.Server);
@@ -131,6 +137,8 @@ public class AccountTests
         var shown = next.Run("press BtnAvatar\nwait 0.1\nshow");
         Assert.Contains("FemaleAvatar", shown);
         Assert.DoesNotContain("MaleAvatar", shown);
+        female = GameObject.Find("FemaleAvatar").GetComponent<CharacterCustomization>();
+        Assert.Equal((0.3f, 0.7f, 2), (female.Slimness, female.Breast, female.materialActiveIndex));
     }
 
     [Fact]

@@ -187,8 +187,10 @@ public class ConnectTests
                 Assert.Contains("btnNext", s.Show());
                 s.Run("press btnNext\nwait 0.6\npress btnNext\nwait 0.6\npress btnNext\nwait 0.6");
                 Assert.Equal("PDF page 3 (1920x1080)", Board());
+                var turned = Session.Find<WhiteboardManager>().papanPanelImg.texture;
                 s.Run("press btnPrev\nwait 0.6");
                 Assert.Equal("PDF page 2 (1920x1080)", Board());
+                Assert.True(turned == null);
 
                 // Dropped: the classroom's own reconnect rejoins, and the board shows the material again.
                 server.DropGameClients();
@@ -216,5 +218,20 @@ public class ConnectTests
             server.Stop();
             Directory.Delete(dir, true);
         }
+    }
+
+    [Fact]
+    public void C3_TeacherOnAndroid_PickerOffersThePdf()
+    {
+        var pdf = Path.Combine(Directory.CreateTempSubdirectory().FullName, "materi.pdf");
+        File.WriteAllBytes(pdf, new byte[] { 1 });
+        using var s = new Session(platform: "Android");
+        s.Server.RoomLaunchSeconds = 0;
+        Enter(s, Teacher, "dosen123");
+        s.Run("press PapanRuangKelas\nwait 0.1\npress btnCreate\npress btncreateRoom\nwait 0.1");
+        JoinRoom(s, s.Server.Data.Rooms.Single());
+        var shown = s.Run($"wait 6\nkey O\npress btnSelect\nfile {pdf}\nshow");
+        Assert.Contains("btnUpload [button]", shown);
+        File.Delete(pdf);
     }
 }

@@ -12,9 +12,9 @@ using Xunit;
 
 public class LearningTests
 {
-    static Session Enter(bool dosen)
+    static Session Enter(bool dosen, string platform = null)
     {
-        var s = new Session();
+        var s = new Session(platform: platform);
         if (dosen) s.Login("dosen@campus.example", "dosen123"); else s.Login("siswa@campus.example", "siswa123");
         s.EnterWorld();
         s.Run("wait 2");
@@ -22,9 +22,9 @@ public class LearningTests
     }
 
     /// <summary>Into the world, the class of that dropdown index joined, then the teacher's desk or the student's subject board.</summary>
-    static Session InClass(bool dosen, int kelas = 0)
+    static Session InClass(bool dosen, int kelas = 0, string platform = null)
     {
-        var s = Enter(dosen);
+        var s = Enter(dosen, platform);
         s.Run($"press PapanKelas\nwait 0.2\nset KelasManager.dropdownkelas {kelas}\npress BtnJoin\nwait 4.5\npress {(dosen ? "MejaGuru" : "PapanMateri")}\nwait 0.3");
         return s;
     }
@@ -57,6 +57,8 @@ public class LearningTests
             Assert.Contains("BtnJoin [button, disabled]", o);
             Assert.DoesNotContain("BtnBuatKelas", o);
         }
+        using (var s = new Session())
+            Assert.Contains("PanelRestricted", s.Run("press BtnGuest\npress BtnPlayGuest\nwait 11\npress PapanKelas\nwait 0.2\nshow"));
     }
 
     [Fact]
@@ -199,7 +201,8 @@ show");
         o = s.Run("set KelasManager.tinputUSername citra\npress BtnTambahMurid\nwait 0.3\nshow");
         Assert.Contains("Title \"Sukses Menambahkan Murid\"", o);
         Assert.Contains("Username \"citra\"", o);
-        o = s.Run($"press BtnBatchAdd\nfile {csv}\nwait 0.3\nshow");
+        o = s.Run($"press BtnBatchAdd\ncancel\npress BtnBatchAdd\nfile {csv}\nwait 0.3\nshow");
+        Assert.Equal(1, Count(o, "[Log] citra#dodi#"));
         Assert.Contains("Title \"Sukses Batch Add Murid\"", o);
         Assert.Contains("JumlahMurid \"Total 3 Murid\"", o);
         Assert.Contains("Username \"dodi\"", o);
@@ -207,6 +210,17 @@ show");
         Assert.Contains("Title \"Sukses Hapus Murid\"", o);
         Assert.DoesNotContain("Username \"ani\"", o);
         Assert.Equal(new[] { 4, 5 }, s.Server.Data.Classes[0].Murid);
+        File.Delete(csv);
+    }
+
+    [Fact]
+    public void T11_BatchAddOnAndroid_PickerOffersTheCsv()
+    {
+        var csv = Temp(".csv");
+        File.WriteAllText(csv, "no,username,nama\n1,citra,Citra Dewi\n");
+        using var s = InClass(true, platform: "Android");
+        var o = s.Run($"press BtnKelolaMurid\nwait 0.3\npress BtnBatchAdd\nfile {csv}\nwait 0.3\nshow");
+        Assert.Contains("JumlahMurid \"Total 2 Murid\"", o);
         File.Delete(csv);
     }
 
@@ -231,7 +245,7 @@ show");
     {
         using var s = InClass(true);
         s.Run("press BtnProgresKelas");
-        Assert.Contains("https://campus.example/progressmaterikelas.html?id=1&name=Informatika A", Application.OpenedUrls);
+        Assert.Contains("https://campus.example/progressmaterikelas.html?id=1&name=Informatika%20A", Application.OpenedUrls);
     }
 
     [Fact]
@@ -249,6 +263,10 @@ show");
         var bars = UnityEngine.Object.FindObjectsOfType<Michsky.UI.ModernUIPack.ProgressBar>().Select(p => p.currentPercent).OrderBy(p => p);
         Assert.Equal(new[] { 0f, 50f }, bars);
         Assert.DoesNotContain("BtnSertifikat", o);
+        d.Subjects[0].MinimumModul = 0;
+        s.Run("press BtnTutupListMapel\npress PapanMateri\nwait 0.3");
+        Assert.Contains(33f, UnityEngine.Object.FindObjectsOfType<Michsky.UI.ModernUIPack.ProgressBar>().Select(p => p.currentPercent));
+        d.Subjects[0].MinimumModul = 2;
 
         d.Opens.Add(new Opened { UserId = 3, ModulId = 3, Kind = "video" });
         d.Attempts.Add(new Attempt { Id = 900, QuisId = 1, UserId = 3, Sent = true, Complete = true, Skor = 100 });
@@ -284,6 +302,9 @@ show");
         Assert.DoesNotContain("BtnQuis", o);
         s.Server.Data.Attempts.Add(new Attempt { Id = 900, QuisId = 1, UserId = 3, Sent = true, Jawaban = "a#a#a#", ApakahBenar = "n#n#y#", Skor = 33 });
         Assert.Contains("BtnReview [button]", s.Run("press BtnDetailModul 1\nwait 0.3\nshow"));
+        s.Server.Data.Subjects[0].MinimumModul = 0;
+        o = s.Run("press BtnTutupDetail\npress BtnKembaliListModul\npress CardMapelMurid(Clone) 1\nwait 0.3\nshow");
+        Assert.Contains("TeksProgres \"Progres 33 %\"", o);
     }
 
     [Fact]
@@ -296,8 +317,10 @@ show");
         var pdf = Session.Find<PDFMateriDisplayer>();
         s.Run("press BtnPrev\nwait 0.2");
         Assert.Equal(0, pdf.CurentPage);
+        var turned = pdf.materiPanel.texture;
         Assert.Contains("HalamanPDF [image PDF page 3 (1920x1080)]", s.Run("press BtnNext\npress BtnNext\npress BtnNext\npress BtnNext\nwait 0.2\nshow"));
         Assert.Equal(2, pdf.CurentPage);
+        Assert.True(turned == null);
     }
 
     [Fact]
@@ -365,6 +388,17 @@ show");
         Assert.DoesNotContain("PanelQuis", o);
         Assert.Contains("Skor \"Skor Kamu: 100\"", o);
         Assert.Contains(s.Server.Data.Attempts, a => a.UserId == 3 && a.Sent && a.Skor == 100);
+    }
+
+    [Fact]
+    public void S5_FailedSend_QuizStaysOpenWithTheError()
+    {
+        using var s = InClass(false);
+        s.Run("press CardMapelMurid(Clone) 1\nwait 0.3\npress BtnDetailModul 1\nwait 0.3\npress BtnQuis\nwait 0.3");
+        s.Server.Stop();
+        var o = s.Run("press BtnSelesai\nwait 0.3\nshow");
+        Assert.Contains("PanelQuis", o);
+        Assert.Contains("Title \"Gagal Mengirim Jawaban\"", o);
     }
 
     [Fact]

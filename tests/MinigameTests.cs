@@ -98,8 +98,12 @@ public class MinigameTests
         s.Run("axis Vertical 1\nwait 1");
         Assert.InRange(Player.transform.position.z, 3.8f, 4.2f);
         Assert.NotEqual(1.6f, cam.localPosition.y, 3);
-        s.Run("axis Vertical 0\n" + (mobile ? "click MobileButtonHelper.JumpDown\nwait 0.1\nclick MobileButtonHelper.JumpUp" : "key Space\nwait 0.1"));
-        Assert.True(Player.transform.position.y > 0.5f);
+        s.Run("axis Vertical 0\n" + (mobile ? "click MobileButtonHelper.JumpDown\nwait 0.2\nclick MobileButtonHelper.JumpUp" : "key Space\nwait 0.2"));
+        Assert.InRange(Player.transform.position.y, 0.5f, 1.3f);
+        s.Run("wait 2");
+        Player.transform.position = new Vector3(0, 3, 0);
+        s.Run("wait 0.1");
+        Assert.True(Player.transform.position.y > 2.8f);
         s.Run("axis Mouse Y 1\nwait 0.2\naxis Mouse Y 0");
         Assert.InRange(cam.localEulerAngles.x, 320f, 345f);
         s.Run("key H");

@@ -116,7 +116,10 @@ show");
     {
         var dir = Dir();
         using var s = Teacher();
-        s.Run($@"press BtnEditSoal 1
+        s.Run($@"press BtnUploadPdf
+press BtnYes
+cancel
+press BtnEditSoal 1
 press BtnUploadGambarSoal
 file {Png(dir, "soal.png", 7, 2)}
 wait 0.3
@@ -127,6 +130,7 @@ file {Png(dir, "lama.png", 4, 3)}
 wait 0.3
 press BtnOK");
         Assert.Equal("soal1_soal.png", Session.Find<ManageQuisManager>().currentdetailQuisResponse.questions[0].link_gambar);
+        Assert.Equal("modul1_pengenalan_algoritma.pdf", s.Server.Data.Modules[0].Pdf);
         var shown = s.Show();
         Assert.Contains("Label \"Ganti Gambar\"", shown);
         Assert.DoesNotContain("JawabanA", shown);

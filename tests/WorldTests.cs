@@ -36,13 +36,20 @@ public class WorldTests
         start = Pos;
         s.Run("axis LeftShift 1\nwait 1\nkey Space\nwait 0.2");
         Assert.InRange(Pos.z - start.z, 9f, 10f);
-        Assert.True(Pos.y > 0.5f);
+        Assert.InRange(Pos.y, 0.5f, 1.3f);
+        s.Run("key Space\nwait 0.2\nkey Space\nwait 0.2");
+        Assert.True(Obj("FreeWalker").transform.position.y < 0.5f);
         s.Run("axis LeftShift 0\naxis Vertical 0\nwait 1\nset PlayerInput.Duduk true\nwait 0.1");
         Assert.True(Player.transform.Find("Male").GetComponent<Animator>().GetBool("Sit"));
         s.Run("axis Horizontal 1\nwait 0.1\naxis Horizontal 0\naxis Mouse X 1\naxis Mouse Y 1\nwait 0.2\naxis Mouse X 0\naxis Mouse Y 0");
         Assert.False(Player.GetComponent<PlayerInput>().Duduk);
         Assert.InRange(Player.transform.eulerAngles.y, 20f, 40f);
         Assert.InRange(cam.localEulerAngles.x, 320f, 340f);
+
+        // Stood a while, then off a ledge: the fall starts from rest.
+        Player.transform.position = new Vector3(Pos.x, 3, Pos.z);
+        s.Run("wait 0.1");
+        Assert.True(Pos.y > 2.8f);
 
         s.Run("key R\nwait 0.1");
         Assert.True(GameManager._instace.tpsCam.gameObject.activeSelf);

@@ -24,8 +24,6 @@ namespace UnityEngine
                 return first;
             }
         }
-        /// <summary>Only set while Unity renders; outside rendering it is null, as here.</summary>
-        public static Camera current => null;
         public Ray ScreenPointToRay(Vector3 p) => new Ray(transform.position, transform.forward);
         public Vector3 ScreenToWorldPoint(Vector3 p) => transform.position;
     }

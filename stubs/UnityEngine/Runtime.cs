@@ -1,7 +1,7 @@
 // Stand-in for Unity's runtime services: Debug (prints to standard output), Application (platform
 // from the GAME_PLATFORM setting, OpenURL prints the URL, Quit ends the run), Screen, Cursor, Input
 // (keys and axes given by the start's typed commands), Physics (a raycast hits what the run says
-// the camera looks at), Screen (a size change reaches the UI's OnRectTransformDimensionsChange), PlayerPrefs (kept in a JSON file named by GAME_PREFS), Resources, GUI.
+// the camera looks at, one straight down the flat ground at y = 0), Screen (a size change reaches the UI's OnRectTransformDimensionsChange), PlayerPrefs (kept in a JSON file named by GAME_PREFS), Resources, GUI.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -115,8 +115,15 @@ namespace UnityEngine
             return go != null;
         }
         public static bool Raycast(Ray ray, out RaycastHit hit) => Hit(out hit);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) => Hit(out hit);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) => Hit(out hit);
+        /// <summary>A ray straight down hits the flat ground at y = 0 within its distance; any other ray, the look target.</summary>
+        static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, out RaycastHit hit)
+        {
+            if (direction.y >= 0 || Mathf.Abs(direction.x) + Mathf.Abs(direction.z) > 1e-4f) return Hit(out hit);
+            hit = new RaycastHit { point = new Vector3(origin.x, 0, origin.z) };
+            return origin.y <= maxDistance;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, out hit);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) => Cast(origin, direction, maxDistance, out hit);
     }
 
     public static class PlayerPrefs

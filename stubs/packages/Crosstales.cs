@@ -1,7 +1,11 @@
 // Stand-in for Crosstales File Browser (Crosstales.FB, with its Crosstales.Common.Util.Singleton) and
 // for NativeFilePicker: a dialog opened by the game stays open until the start's `file PATH` or
 // `cancel` answers it; the answer reaches the game through the package's own events and callbacks.
+// As on a device, the native picker offers only files of the types the game allows.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace Crosstales.Common.Util
@@ -69,6 +73,11 @@ public static class NativeFilePicker
     public enum Permission { Denied = 0, Granted = 1, ShouldAsk = 2 }
     public delegate void FilePickedCallback(string path);
     static FilePickedCallback pending;
+    static string[] allowed;
+    static readonly Dictionary<string, string> types = new Dictionary<string, string>
+    {
+        [".pdf"] = "application/pdf", [".csv"] = "text/csv", [".png"] = "image/png", [".jpg"] = "image/jpeg", [".jpeg"] = "image/jpeg",
+    };
 
     public static bool IsPicking => pending != null;
     public static Permission CheckPermission(bool readPermissionOnly = false) => Permission.Granted;
@@ -76,13 +85,20 @@ public static class NativeFilePicker
     public static Permission PickFile(FilePickedCallback callback, string[] allowedFileTypes)
     {
         pending = callback;
+        allowed = allowedFileTypes;
         Debug.Log("[NativeFilePicker] pick: " + string.Join(",", allowedFileTypes));
         return Permission.Granted;
     }
 
-    /// <summary>The start's `file PATH` (path) or `cancel` (null) on Android.</summary>
+    /// <summary>The start's `file PATH` (path) or `cancel` (null) on Android; a file of a type not allowed is not offered.</summary>
     public static void Answer(string path)
     {
+        string type = types.TryGetValue(Path.GetExtension(path ?? "").ToLowerInvariant(), out var t) ? t : "application/octet-stream";
+        if (!string.IsNullOrEmpty(path) && !allowed.Any(a => a == type || a.EndsWith("/*") && type.StartsWith(a.Substring(0, a.Length - 1))))
+        {
+            Debug.Log("[NativeFilePicker] not offered: " + path);
+            return;
+        }
         var cb = pending;
         pending = null;
         cb?.Invoke(string.IsNullOrEmpty(path) ? null : path);

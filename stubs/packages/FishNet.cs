@@ -2,7 +2,8 @@
 // when the client transport's address and port accept a TCP connection (the server stand-in listens
 // on its game ports) or Stopped when they don't. On Started the scene's network objects come alive
 // (OnStartClient) and the NetworkManager's player prefab is spawned as the owner (IsClient and
-// IsOwner true, IsServer false). ServerRpc and ObserversRpc are plain calls, SyncVars plain fields;
+// IsOwner true, IsServer false), the connection's FirstObject. ServerRpc and ObserversRpc are plain
+// calls (a ServerRpc's caller connection is the LocalConnection the client passes), SyncVars plain fields;
 // the scene objects' SyncVars are kept per server address, so a client that joins later sees them.
 // A connection the server drops raises Stopped. TimeManager.OnTick ticks each frame.
 using System;
@@ -37,6 +38,7 @@ namespace FishNet.Connection
     public class NetworkConnection
     {
         public int ClientId { get; }
+        public FishNet.Object.NetworkObject FirstObject { get; internal set; }
         public NetworkConnection(int id) { ClientId = id; }
     }
 }
@@ -129,6 +131,7 @@ namespace FishNet.Managing.Client
         public bool Started { get; private set; }
         TcpClient socket;
         string serverKey;
+        internal NetworkConnection Connection;
         NetworkManager Manager => GetComponent<NetworkManager>();
 
         public bool StartConnection()
@@ -165,7 +168,7 @@ namespace FishNet.Managing.Client
             Manager.TimeManager.RoundTripTime = Math.Max(1, watch.ElapsedMilliseconds);
             Started = true;
             serverKey = address + ":" + port;
-            Manager.ServerManager.Clients[0] = new NetworkConnection(0);
+            Manager.ServerManager.Clients[0] = Connection = new NetworkConnection(0);
             Debug.Log($"Client connected to {serverKey}.");
             Raise(LocalConnectionState.Started);
 
@@ -181,6 +184,7 @@ namespace FishNet.Managing.Client
             {
                 var player = Instantiate(Manager.PlayerPrefab);
                 player.IsClient = true; player.IsOwner = true; player.IsSpawned = true;
+                Connection.FirstObject = player;
                 player.gameObject.SetActive(true);
                 player.StartClient();
             }
@@ -226,6 +230,7 @@ namespace FishNet.Managing.Client
             socket?.Close();
             socket = null;
             Manager.ServerManager.Clients.Clear();
+            Connection = null;
             foreach (var n in Engine.Objects.SelectMany(g => g.GetComponents<NetworkObject>()).Where(n => n.IsSpawned).ToList())
             {
                 if (n.IsSceneObject) { n.IsSpawned = false; n.IsClient = false; n.gameObject.SetActive(false); }
@@ -267,6 +272,7 @@ namespace FishNet.Object
         public TimeManager TimeManager => InstanceFinder.TimeManager;
         public ServerManager ServerManager => InstanceFinder.ServerManager;
         public ClientManager ClientManager => InstanceFinder.ClientManager;
+        public NetworkConnection LocalConnection => ClientManager?.Connection;
 
         public virtual void Awake() => Awake___UserLogic();
         public virtual void Awake___UserLogic() { }

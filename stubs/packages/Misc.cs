@@ -34,6 +34,7 @@ public class CharacterCustomization : MonoBehaviour
     public void SetHairByIndex(int index) => hairActiveIndex = index;
     public void SetElementByIndex(ClothesPartType type, int index) => clothesActiveIndexes[type] = index;
     public void SetHeight(float h) => height = h;
+    public void SetMaterialByIndex(int index) => materialActiveIndex = index;
     public void SetBodyShape(BodyShapeType type, float weight)
     {
         switch (type)

@@ -252,7 +252,7 @@ namespace ServerStandIn
             var s = Data.Get(Data.Subjects, r["materikelas_id"]);
             var u = forUser ? Data.User(r["user_id"]) : null;
             if (s == null) return No("Mapel tidak ditemukan!", new { minimum_modules = 1, modules = None });
-            return Ok(new { minimum_modules = Math.Max(1, s.MinimumModul), modules = Data.ModulOf(s).Select(m => ModulJson(m, u)) });
+            return Ok(new { minimum_modules = s.MinimumModul, modules = Data.ModulOf(s).Select(m => ModulJson(m, u)) });
         }
 
         object AddModul(Req r)
