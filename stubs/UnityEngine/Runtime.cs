@@ -123,7 +123,6 @@ namespace UnityEngine
             return origin.y <= maxDistance;
         }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, out hit);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) => Cast(origin, direction, maxDistance, out hit);
     }
 
     public static class PlayerPrefs
