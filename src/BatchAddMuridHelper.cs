@@ -22,7 +22,7 @@ public class BatchAddMuridHelper : MonoBehaviour
     {
         // The handler is subscribed before the dialog opens and removed when the dialog answers,
         // picked or cancelled.
-        Singleton<FileBrowser>.Instance.OnOpenFilesComplete += onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete += onOpenFilesComplete;
         OpenFile();
     }
 
@@ -45,7 +45,7 @@ public class BatchAddMuridHelper : MonoBehaviour
 
     void OpenFileMacWindows()
     {
-        Singleton<FileBrowser>.Instance.OpenSingleFile("Select Class Material", "", "", extensions);
+        FileBrowser.Instance.OpenSingleFile("Select Class Material", "", "", extensions);
         Debug.Log("Opening");
     }
 
@@ -86,7 +86,7 @@ public class BatchAddMuridHelper : MonoBehaviour
     public void onOpenFilesComplete(bool selected, string singleFile, string[] files)
     {
         // Cancelling the desktop dialog leaves selectedFilePath unchanged and sends no request.
-        Singleton<FileBrowser>.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
         if (selected)
         {
             selectedFilePath = singleFile;
@@ -137,7 +137,7 @@ public class BatchAddMuridHelper : MonoBehaviour
                LoadingApi.instace.DisableLoading();
            });
 
-        Singleton<FileBrowser>.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
 
     }
 

@@ -14,14 +14,14 @@ public class ImportExportSoalQuisHelper : MonoBehaviour
     public void OpenExportSoalJawaban()
     {
         // The handler removes itself, so repeated exports never stack subscriptions.
-        Crosstales.FB.FileBrowser.Instance.OnSaveFileComplete += onSaveFileComplete;
-        Crosstales.FB.FileBrowser.Instance.SaveFile("soal&jawaban","json");
+        FileBrowser.Instance.OnSaveFileComplete += onSaveFileComplete;
+        FileBrowser.Instance.SaveFile("soal&jawaban","json");
     }
 
     public void onSaveFileComplete(bool selected, string path)
     {
         // Unsubscribe first, so this runs even when the dialog is cancelled.
-        Crosstales.FB.FileBrowser.Instance.OnSaveFileComplete -= onSaveFileComplete;
+        FileBrowser.Instance.OnSaveFileComplete -= onSaveFileComplete;
         if (selected)
         {
             // Questions come from the quiz currently open. JsonUtility writes only serializable
@@ -111,7 +111,7 @@ public class ImportExportSoalQuisHelper : MonoBehaviour
             GetComponent<ManageQuisManager>().RefreshManageQuis();
         }
         // Already removed in onOpenFilesComplete. Removing an absent handler does nothing.
-        Crosstales.FB.FileBrowser.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
         www.Dispose();
         // Loading is hidden on both the error and success paths.
         LoadingApi.instace.DisableLoading();

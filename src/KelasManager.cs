@@ -1,5 +1,5 @@
 using Michsky.UI.ModernUIPack;
-using Paroxe.PDFRenderer.Example;
+using Paroxe.PdfRenderer.Examples;
 using Proyecto26;
 using System;  // For Action
 using System.Collections;

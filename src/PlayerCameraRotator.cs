@@ -83,7 +83,7 @@ public class PlayerCameraRotator : NetworkBehaviour
 
     }
 
-    public override void Awake___UserLogic()
+    public override void Awake()
     {
         if (base.IsServer)
         {

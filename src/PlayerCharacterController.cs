@@ -141,7 +141,7 @@ public class PlayerCharacterController : NetworkBehaviour
 
     }
 
-    public override void Awake___UserLogic()
+    public override void Awake()
     {
         if(base.IsServer)
         {

@@ -155,7 +155,7 @@ public class PlayerInput : NetworkBehaviour
         }
     }
 
-    public override void Awake___UserLogic()
+    public override void Awake()
     {
         if (base.IsServer)
         {

@@ -105,7 +105,7 @@ public class PlayerRaycast : NetworkBehaviour
         }
     }
 
-    public override void Awake___UserLogic()
+    public override void Awake()
     {
         if(InstanceFinder.IsServer)
         {

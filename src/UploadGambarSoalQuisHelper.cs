@@ -22,7 +22,7 @@ public class UploadGambarSoalQuisHelper : MonoBehaviour
         Debug.Log("selected:" + soalquisID);
         // The desktop dialog reports its result only through this event. It is unsubscribed when
         // the dialog answers, picked or cancelled.
-        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete += this.onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete += onOpenFilesComplete;
         // Kept in a field because the upload runs later, from a picker callback, and must send the
         // ID passed here.
         this.soalquisID = soalquisID;
@@ -43,7 +43,7 @@ public class UploadGambarSoalQuisHelper : MonoBehaviour
 
     private void OpenFileMacWindows()
     {
-        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OpenSingleFile("Pilih Gambar Untuk Soal", "", "", extensions);
+        FileBrowser.Instance.OpenSingleFile("Pilih Gambar Untuk Soal", "", "", extensions);
         Debug.Log("Opening");
     }
     private void OpenFileAndroid()
@@ -74,7 +74,7 @@ public class UploadGambarSoalQuisHelper : MonoBehaviour
     public void onOpenFilesComplete(bool selected, string singleFile, string[] files)
     {
         // False means the dialog closed without a file.
-        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete -= this.onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
         if (selected)
         {
             selectedFilePath = singleFile;
@@ -139,7 +139,7 @@ public class UploadGambarSoalQuisHelper : MonoBehaviour
             NotificationSystem.instance.ShowPopUpDialog("Sukses Upload Gambar Soal", "Gambar Pada Soal telah diupdate!");
             this.GetComponent<ManageQuisManager>().RefreshManageQuis();
         }
-        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete -= this.onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
         www.Dispose();
         LoadingApi.instace.DisableLoading();
     }

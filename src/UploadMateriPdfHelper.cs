@@ -30,7 +30,7 @@ public class UploadMateriPdfHelper : MonoBehaviour
     {
         // The desktop dialog reports only through this event. It is unsubscribed when the dialog
         // answers, picked or cancelled.
-        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete += this.onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete += onOpenFilesComplete;
         // Stored because the upload runs later, from a picker callback.
         this.modulID = modulID;
 
@@ -49,7 +49,7 @@ public class UploadMateriPdfHelper : MonoBehaviour
 
     private void OpenFileMacWindows()
     {
-        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OpenSingleFile("Select Class Material", "", "", extensions);
+        FileBrowser.Instance.OpenSingleFile("Select Class Material", "", "", extensions);
         Debug.Log("Opening");
     }
     private void OpenFileAndroid()
@@ -79,7 +79,7 @@ public class UploadMateriPdfHelper : MonoBehaviour
     }
     public void onOpenFilesComplete(bool selected, string singleFile, string[] files)
     {
-        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete -= this.onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
         if (selected)
         {
             selectedFilePath = singleFile;
@@ -119,7 +119,7 @@ public class UploadMateriPdfHelper : MonoBehaviour
             NotificationSystem.instance.ShowPopUpDialog("Sukses Upload PDF", "File Materi PDF di Modul telah diupdate!");
             KelasManager.instance.DoOpenManageModul();
         }
-        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnOpenFilesComplete -= this.onOpenFilesComplete;
+        FileBrowser.Instance.OnOpenFilesComplete -= onOpenFilesComplete;
         www.Dispose();
         LoadingApi.instace.DisableLoading();
     }

@@ -30,8 +30,6 @@ namespace Crosstales.Common.Util
 
 namespace Crosstales.FB
 {
-    public abstract class Singleton<T> : Crosstales.Common.Util.Singleton<T> where T : Crosstales.Common.Util.Singleton<T> { }
-
     public delegate void OpenFilesComplete(bool selected, string singleFile, string[] files);
     public delegate void SaveFileComplete(bool selected, string file);
 

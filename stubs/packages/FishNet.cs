@@ -274,8 +274,7 @@ namespace FishNet.Object
         public ClientManager ClientManager => InstanceFinder.ClientManager;
         public NetworkConnection LocalConnection => ClientManager?.Connection;
 
-        public virtual void Awake() => Awake___UserLogic();
-        public virtual void Awake___UserLogic() { }
+        public virtual void Awake() { }
         public virtual void OnStartClient() { }
         public virtual void OnStartServer() { }
     }

@@ -40,4 +40,4 @@ namespace Paroxe.PdfRenderer
     }
 }
 
-namespace Paroxe.PDFRenderer.Example { internal static class NamespaceOnly { } }
+namespace Paroxe.PdfRenderer.Examples { internal static class NamespaceOnly { } }
