@@ -57,15 +57,15 @@ public class BatchAddMuridHelper : MonoBehaviour
             NativeFilePicker.RequestPermission(true);
 
         string[] fileTypes = new string[] { "text/csv", "text/comma-separated-values" };
-        var ooo = NativeFilePicker.PickFile((paths) =>
+        var pickPermission = NativeFilePicker.PickFile((path) =>
         {
             // A null path means the user cancelled, and then nothing is read or sent.
-            if (paths == null)
+            if (path == null)
                 Debug.Log("Operation cancelled");
             else
             {
-                selectedFilePath = paths;
-                Debug.Log("Picked file: " + paths);
+                selectedFilePath = path;
+                Debug.Log("Picked file: " + path);
 
 
                 OnGetPath();
@@ -75,7 +75,7 @@ public class BatchAddMuridHelper : MonoBehaviour
         }, fileTypes);
 
 
-        Debug.Log("Permission result: " + ooo);
+        Debug.Log("Permission result: " + pickPermission);
 
     }
 
@@ -101,15 +101,15 @@ public class BatchAddMuridHelper : MonoBehaviour
         // Index 1 is the second column. For example, the row 1,"budi",x yields budi.
         usernames = ExtractFieldFromCsvFile(selectedFilePath,1);
 
-        string asd = "";
+        string usernameList = "";
         // Each username is followed by '#', so ["budi","sari"] is sent as "budi#sari#", with a
         // trailing separator.
         for(int i = 0; i < usernames.Count; i++)
         {
-            asd +=  usernames[i]+"#";
+            usernameList +=  usernames[i]+"#";
         }
 
-        Debug.Log(asd);
+        Debug.Log(usernameList);
         LoadingApi.instace.showLoading();
 
         RequestHelper currentRequest;
@@ -119,7 +119,7 @@ public class BatchAddMuridHelper : MonoBehaviour
             SimpleForm = new Dictionary<string, string> {
         {"id_kelas", gameObject.GetComponent<KelasManager>().idkelasTemp[gameObject.GetComponent<KelasManager>().selectedID].ToString() },
         {"id_user", PlayerPrefs.GetString("id") },
-        { "usernameList", asd }
+        { "usernameList", usernameList }
 
       }
         };

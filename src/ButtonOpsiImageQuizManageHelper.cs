@@ -41,11 +41,11 @@ public class ButtonOpsiImageQuizManageHelper : MonoBehaviour
             switch (opsi)
             {
                 case "a":
-                    string ss = manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban1;
+                    string jawaban = manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban1;
                     selectedEditText = manageQuis.tjawaban1;
                     gambarurl = QuisManager.ExtractNamaFileGambar(manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban1);
                     
-                    Debug.Log(ss);
+                    Debug.Log(jawaban);
                     Debug.Log(gambarurl);
                     break;
                 case "b":
@@ -168,8 +168,8 @@ public class ButtonOpsiImageQuizManageHelper : MonoBehaviour
                 NotificationSystem.instance.ShowPopUpDialog("Sukses Hapus Gambar Opsi Quis " + opsi, "Gambar Opsi Quis " + opsi +" telah dihapus");
 
                 // int.Parse throws if the question id is not numeric.
-                int a = int.Parse(manageQuis.currentdetailQuisResponse.questions[indexTemp].id);
-                manageQuis.RefreshManageQuisAndShowUpdateOnEdit(a, indexTemp);
+                int id = int.Parse(manageQuis.currentdetailQuisResponse.questions[indexTemp].id);
+                manageQuis.RefreshManageQuisAndShowUpdateOnEdit(id, indexTemp);
 
             }).Catch(err =>
             {

@@ -214,7 +214,7 @@ public class InformasiManager : MonoBehaviour
     public void GetInformasiInit()
     {
         Debug.Log("geting informasi");
-        var enrollUser = new RequestHelper
+        var informasiRequ = new RequestHelper
         {
             Uri = AuthManager.instance.domainSetting.ApiBase + "getallinformasi.php",
             SimpleForm = new Dictionary<string, string>
@@ -223,7 +223,7 @@ public class InformasiManager : MonoBehaviour
         }
         };
 
-        RestClient.Post<InformasiListResponse>(enrollUser)
+        RestClient.Post<InformasiListResponse>(informasiRequ)
         .Then(res =>
         {
             informasiList = res;

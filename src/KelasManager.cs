@@ -481,7 +481,7 @@ public class KelasManager : MonoBehaviour
 
     public void PublishMateriKelas()
     {
-        lastSelectedRemovedUserID = lastMateriID.ToString();
+        pendingConfirmID = lastMateriID.ToString();
         NotificationSystem.instance.ShowConfirmDialog(DoPublishMateriKelas, "Publikasikan Mapel Ini?",
             "Yakin ingin mempublikasikan Mapel ini?,Mapel akan terlihat oleh murid");
     }
@@ -497,7 +497,7 @@ public class KelasManager : MonoBehaviour
         currentRequest = new RequestHelper
         {
             Uri = AuthManager.instance.domainSetting.ApiBase + "publishmateri.php",
-            SimpleForm = new Dictionary<string, string> { { "materikelasID", lastSelectedRemovedUserID}, {"user_id", PlayerPrefs.GetString("id") } }
+            SimpleForm = new Dictionary<string, string> { { "materikelasID", pendingConfirmID}, {"user_id", PlayerPrefs.GetString("id") } }
         };
         RestClient.Post<ServerResponds>(currentRequest)
         .Then(res =>
@@ -520,7 +520,7 @@ public class KelasManager : MonoBehaviour
 
     public void RemoveMateriKelas()
     {
-        lastSelectedRemovedUserID = lastMateriID.ToString();
+        pendingConfirmID = lastMateriID.ToString();
         NotificationSystem.instance.ShowConfirmDialog(DoRemoveMateriKelas, "Hapus Mapel Ini?",
             "Yakin ingin menghapus mapel ini dari kelas?,semua progress akan di reset!");
     }
@@ -548,7 +548,7 @@ public class KelasManager : MonoBehaviour
         currentRequest = new RequestHelper
         {
             Uri = AuthManager.instance.domainSetting.ApiBase + "deletematerikelas.php",
-            SimpleForm = new Dictionary<string, string> { { "id_materi", lastSelectedRemovedUserID}, {"user_id", PlayerPrefs.GetString("id") } }
+            SimpleForm = new Dictionary<string, string> { { "id_materi", pendingConfirmID}, {"user_id", PlayerPrefs.GetString("id") } }
         };
         RestClient.Post<ServerResponds>(currentRequest)
         .Then(res =>
@@ -581,7 +581,7 @@ public class KelasManager : MonoBehaviour
     }
     public void RemoveModulKelas(string id)
     {
-        lastSelectedRemovedUserID = id;
+        pendingConfirmID = id;
         NotificationSystem.instance.ShowConfirmDialog(DoRemoveModulKelas, "Hapus Modul Ini?",
             "Yakin ingin menghapus modul ini dari materi?,semua progress akan di reset!");
     }
@@ -593,7 +593,7 @@ public class KelasManager : MonoBehaviour
         currentRequest = new RequestHelper
         {
             Uri = AuthManager.instance.domainSetting.ApiBase + "deletemodulkelas.php",
-            SimpleForm = new Dictionary<string, string> { { "id_modul", lastSelectedRemovedUserID}, {"user_id", PlayerPrefs.GetString("id") } }
+            SimpleForm = new Dictionary<string, string> { { "id_modul", pendingConfirmID}, {"user_id", PlayerPrefs.GetString("id") } }
         };
         RestClient.Post<ServerResponds>(currentRequest)
         .Then(res =>
@@ -940,11 +940,11 @@ public class KelasManager : MonoBehaviour
         });
     }
 
-    string lastSelectedRemovedUserID;
+    string pendingConfirmID;
 
     public void RemoveMurid(string userID)
     {
-        lastSelectedRemovedUserID = userID;
+        pendingConfirmID = userID;
         NotificationSystem.instance.ShowConfirmDialog(RemoveMurid, "Hapus Murid Ini?",
             "Yakin ingin menghapus murid ini dari kelas?,semua progress akan di reset!");
     }
@@ -958,7 +958,7 @@ public class KelasManager : MonoBehaviour
             Uri = AuthManager.instance.domainSetting.ApiBase + "removemuridkelas.php",
             SimpleForm = new Dictionary<string, string> { { "id_kelas", idkelasTemp[selectedID].ToString() },
                                                             { "id_user", PlayerPrefs.GetString("id") },
-                                                            { "id_murid", lastSelectedRemovedUserID } }
+                                                            { "id_murid", pendingConfirmID } }
         };
         RestClient.Post<ServerResponds>(currentRequest)
         .Then(res =>

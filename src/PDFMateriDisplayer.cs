@@ -66,9 +66,9 @@ public class PDFMateriDisplayer : MonoBehaviour
         LoadingApi.instace.showLoading();
         materiPanel.texture = downloadingTexture;
         yield return new WaitForSeconds(.5f);
-        var main = AuthManager.instance.domainSetting.BucketBase + url;
-        Debug.Log(main);
-        using (UnityWebRequest www = UnityWebRequest.Get(main))
+        var pdfUrl = AuthManager.instance.domainSetting.BucketBase + url;
+        Debug.Log(pdfUrl);
+        using (UnityWebRequest www = UnityWebRequest.Get(pdfUrl))
         {
             yield return www.Send();
 
@@ -126,7 +126,7 @@ public class PDFMateriDisplayer : MonoBehaviour
         // With MaxPage 0 it stays at 0.
         if (CurentPage >= MaxPage)
             CurentPage = Mathf.Max(MaxPage - 1, 0);
-        RpcUpdatePage();
+        UpdatePage();
 
     }
 
@@ -135,11 +135,11 @@ public class PDFMateriDisplayer : MonoBehaviour
         CurentPage -= 1;
         if (CurentPage < 0)
             CurentPage = 0;
-        RpcUpdatePage();
+        UpdatePage();
 
     }
 
-    void RpcUpdatePage()
+    void UpdatePage()
     {
         StartCoroutine(WaitPdfPage());
     }

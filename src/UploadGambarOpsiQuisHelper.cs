@@ -51,15 +51,15 @@ public class UploadGambarOpsiQuisHelper : MonoBehaviour
         }
 
         string[] fileTypes = new string[] { "image/*" };
-        NativeFilePicker.Permission permission = NativeFilePicker.PickFile((paths) =>
+        NativeFilePicker.Permission permission = NativeFilePicker.PickFile((path) =>
         {
-            if (paths == null)
+            if (path == null)
             {
                 Debug.Log("Operation cancelled");
             }
             else
             {
-                selectedFilePath = paths;
+                selectedFilePath = path;
                 OnGetPath(opsi);
             } }, fileTypes);
 

@@ -54,16 +54,16 @@ public class UploadGambarSoalQuisHelper : MonoBehaviour
         {
             NativeFilePicker.RequestPermission(true);
         }
-        var permission = NativeFilePicker.PickFile((paths) =>
+        var permission = NativeFilePicker.PickFile((path) =>
         {
             // A null path means the picker was cancelled, so nothing is uploaded.
-            if (paths == null)
+            if (path == null)
             {
                 Debug.Log("Operation cancelled");
             }
             else
             {
-                selectedFilePath = paths;
+                selectedFilePath = path;
                 OnGetPath();
             }
         }, new string[] { fileType });

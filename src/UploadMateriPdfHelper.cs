@@ -60,16 +60,16 @@ public class UploadMateriPdfHelper : MonoBehaviour
         {
             NativeFilePicker.RequestPermission(true);
         }
-        var permission = NativeFilePicker.PickFile((paths) =>
+        var permission = NativeFilePicker.PickFile((path) =>
         {
             // Null means the picker was cancelled, so no upload starts.
-            if (paths == null)
+            if (path == null)
             {
                 Debug.Log("Operation cancelled");
             }
             else
             {
-                selectedFilePath = paths;
+                selectedFilePath = path;
                 OnGetPath();
             }
         }, new string[] { fileType });

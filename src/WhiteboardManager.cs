@@ -189,18 +189,18 @@ public class WhiteboardManager : NetworkBehaviour
         string[] fileTypes = { "application/pdf" };
 
 
-        NativeFilePicker.Permission permission = NativeFilePicker.PickFile((paths) =>
+        NativeFilePicker.Permission permission = NativeFilePicker.PickFile((path) =>
         {
-            if (paths == null)
+            if (path == null)
             {
                 Debug.Log("Operation cancelled");
             }
             else
             {
                 btnUpload.gameObject.SetActive(true);
-                txtfilepath.GetComponent<TextMeshProUGUI>().text = paths;
-                selectedFilePath = paths;
-                Debug.Log($"Picked file: {paths}");
+                txtfilepath.GetComponent<TextMeshProUGUI>().text = path;
+                selectedFilePath = path;
+                Debug.Log($"Picked file: {path}");
             }
         }, fileTypes);
 
