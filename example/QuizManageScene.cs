@@ -1,4 +1,4 @@
-// Quiz management (jobs T8-T10): ManageQuisManager with its import/export and image upload helpers
+// Quiz management: ManageQuisManager with its import/export and image upload helpers
 // on the learning-system object, its panel (minimum score and duration, question cards, export and
 // import, the edit view of one question with three image buttons per option), and KelasManager's
 // btnmanageQuis opening it with the module and quiz ids.

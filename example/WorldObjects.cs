@@ -1,4 +1,4 @@
-// The world's own objects (W3–W14, W16): what GameManager holds (HUD, TPS camera, mobile controls,
+// The world's own objects: what GameManager holds (HUD, TPS camera, mobile controls,
 // interact and emote buttons, PC tips, the H menu), gallery, banner, clickables, portals, dialogs,
 // media, lift, announcements and the small parts. Jump and sprint are held buttons (an EventTrigger's
 // pointer down/up): `click MobileButtonHelper.JumpDown` / `JumpUp`. CharacterControllerServerAuthorative

@@ -49,22 +49,18 @@ public class ButtonOpsiImageQuizManageHelper : MonoBehaviour
                     Debug.Log(gambarurl);
                     break;
                 case "b":
-                    string b = manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban2;
                     selectedEditText = manageQuis.tjawaban2;
                     gambarurl = QuisManager.ExtractNamaFileGambar(manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban2);
                     break;
                 case "c":
-                    string c = manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban3;
                     selectedEditText = manageQuis.tjawaban3;
                     gambarurl = QuisManager.ExtractNamaFileGambar(manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban3);
                     break;
                 case "d":
-                    string d = manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban4;
                     selectedEditText = manageQuis.tjawaban4;
                     gambarurl = QuisManager.ExtractNamaFileGambar(manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban4);
                     break;
                 case "e":
-                    string e = manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban5;
                     selectedEditText = manageQuis.tjawaban5;
                     gambarurl = QuisManager.ExtractNamaFileGambar(manageQuis.currentdetailQuisResponse.questions[indexTemp].jawaban5);
                     break;

@@ -29,10 +29,9 @@ public class PDFMateriDisplayer : MonoBehaviour
 
         Debug.Log("materikelas_id:" + kelasManager.Muridmaterikelas_idlast + " modulkelas_id:" + kelasManager.MuridModulIdlast + " user_id:" + PlayerPrefs.GetString("id"));
         LoadingApi.instace.showLoading();
-        var homeUrl = AuthManager.instance.domainSetting.ApiBase + "attemptmateripdf.php";
         RequestHelper currentRequest = new RequestHelper
         {
-            Uri = homeUrl,
+            Uri = AuthManager.instance.domainSetting.ApiBase + "attemptmateripdf.php",
             SimpleForm = new Dictionary<string, string>()
                 {
                     {"materikelas_id",kelasManager.Muridmaterikelas_idlast},

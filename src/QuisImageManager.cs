@@ -14,7 +14,7 @@ public class QuisImageManager : MonoBehaviour
 
     public void StartDownload()
     {
-        Invoke("StartDownloadWait", 0.5f * 1f);
+        Invoke("StartDownloadWait", 0.5f);
     }
 
     public void StartDownloadWait()

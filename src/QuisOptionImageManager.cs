@@ -12,7 +12,7 @@ public class QuisOptionImageManager : MonoBehaviour
     public void StartDownload(string link)
     {
         this.link = link;
-        Invoke("StartDownloadWait", 0.5f * 1f);
+        Invoke("StartDownloadWait", 0.5f);
     }
 
     public void StartDownloadWait()
